@@ -1,0 +1,22 @@
+/*
+ * Displays the CSB settings screen, binding the supplied view model and letting it queue actions
+ * onto this control's UI thread.
+ */
+using System;
+using System.Windows.Controls;
+using Interface.ViewModels;
+
+namespace Interface.Views;
+
+/// <summary>
+/// Interaction logic for CsbSettings.xaml
+/// </summary>
+public partial class CsbSettings : UserControl
+{
+    public CsbSettings(CsbSettingsViewModel model)
+    {
+        InitializeComponent();
+        DataContext = model;
+        model.UIAction = x => Dispatcher.BeginInvoke(new Action(() => x()));
+    }
+}
