@@ -4,9 +4,7 @@ using System.Linq;
 
 using BusinessObjects;
 using BusinessObjects.Model;
-using BusinessObjects.CalcModules;
 using Core;
-using Core.DataAccess;
 
 namespace Business.Calculators
 {

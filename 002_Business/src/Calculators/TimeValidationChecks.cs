@@ -8,7 +8,6 @@
  * evening activity starts by the away end time. A failure while reading settings counts as no
  * error, but a missing scenario counts as an error.
  */
-using Business.Helpers;
 using Business.Services;
 using BusinessObjects;
 using System;

@@ -4,7 +4,6 @@ using BusinessObjects;
 using BusinessObjects.Model;
 using Core;
 using Core.Interfaces;
-using Data.Data;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

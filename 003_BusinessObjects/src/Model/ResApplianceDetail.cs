@@ -5,7 +5,7 @@ namespace BusinessObjects.Model
 {
     /// <summary>
     /// Appliance flow rates, volumes and durations for one residential scenario type, kept as
-    /// decimals.
+    /// doubles.
     /// </summary>
     public class ResApplianceDetail : BaseEntity
     {
@@ -14,34 +14,34 @@ namespace BusinessObjects.Model
 
         public string ScenarioType { get; set; }
 
-        public decimal FlowRateShower { get; set; }
+        public double FlowRateShower { get; set; }
 
-        public decimal FlowRateBathsink { get; set; }
+        public double FlowRateBathsink { get; set; }
 
-        public decimal FlowRateKitchsink { get; set; }
+        public double FlowRateKitchsink { get; set; }
 
-        public decimal VolClothwash { get; set; }
+        public double VolClothwash { get; set; }
 
-        public decimal VolDishwash { get; set; }
+        public double VolDishwash { get; set; }
 
-        public decimal VolBathtub { get; set; }
+        public double VolBathtub { get; set; }
 
-        public decimal VolToiletFlush { get; set; }
+        public double VolToiletFlush { get; set; }
 
-        public decimal VolUtilitySink { get; set; }
+        public double VolUtilitySink { get; set; }
 
-        public decimal DurationBathsink { get; set; }
+        public double DurationBathsink { get; set; }
 
-        public decimal DurationKitchsink { get; set; }
+        public double DurationKitchsink { get; set; }
 
-        public decimal DurationClothwash { get; set; }
+        public double DurationClothwash { get; set; }
 
-        public decimal DurationDishwash { get; set; }
+        public double DurationDishwash { get; set; }
 
-        public decimal FanExhaustRate { get; set; }
+        public double FanExhaustRate { get; set; }
 
         /// <summary>
-        /// This is a whole-number daily cap on kitchen sink uses, unlike the decimal rates and
+        /// This is a whole-number daily cap on kitchen sink uses, unlike the rates and
         /// volumes around it.
         /// </summary>
         public int MaxKitchenSinkUsesPerDay { get; set; }

@@ -12,17 +12,17 @@ namespace BusinessObjects.Model
         [Key]
         public int HouseDetailId { get; set; }
 
-        public decimal VolumeShower { get; set; }
+        public double VolumeShower { get; set; }
 
-        public decimal VolumeBathroom { get; set; }
+        public double VolumeBathroom { get; set; }
 
-        public decimal VolumeHouse { get; set; }
+        public double VolumeHouse { get; set; }
 
-        public decimal AirExchangeRateShower { get; set; }
+        public double AirExchangeRateShower { get; set; }
 
-        public decimal AirExchangeRateBathroom { get; set; }
+        public double AirExchangeRateBathroom { get; set; }
 
-        public decimal AirExchangeRateHouse { get; set; }
+        public double AirExchangeRateHouse { get; set; }
 
         public DateTime CreatedDate { get; set; }
 
