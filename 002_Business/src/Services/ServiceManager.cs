@@ -2,7 +2,7 @@ using Business.Services;
 using Core;
 using System;
 
-namespace Business
+namespace Business.Services
 {
     /// <summary>
     /// This factory class should be used to obtain instances of services that should have a
