@@ -7,7 +7,6 @@
  * back through the IDataErrorInfo indexer. Save and Delete close the dialog with the same
  * argument, so ShouldDeleteOnClose is what tells them apart.
  */
-using Business.Models;
 using Business.Services;
 using Core;
 using ModalDialog;

@@ -23,8 +23,6 @@ using System.Threading.Tasks;
 using Business.Calculators;
 using Business.Services;
 using Core;
-using Core.Apportion;
-using Core.Mutate;
 using Interface.Helpers.Report;
 using Interface.Views.Dialogs;
 using ModalDialog;

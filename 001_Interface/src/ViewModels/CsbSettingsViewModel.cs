@@ -19,6 +19,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Business.Services;
 using Core;
+using Resources;
 using static System.Environment;
 
 namespace Interface.ViewModels
@@ -518,7 +519,6 @@ namespace Interface.ViewModels
 			NotifyPropertyChanged(nameof(FacilityInformationIconType));
 			NotifyPropertyChanged(nameof(ApplianceParametersIconType));
 			NotifyPropertyChanged(nameof(ActivityPatternsIconType));
-			NotifyPropertyChanged("IsSaveAvailable");
 			NotifyPropertyChanged(nameof(DoesCurrentTabResetButtonResetAll));
 			NotifyPropertyChanged(nameof(DoesCurrentTabResetButtonClearAll));
 			// IsResetButtonEnabled and the two reset-mode flags are read from CurrentTabViewModel,

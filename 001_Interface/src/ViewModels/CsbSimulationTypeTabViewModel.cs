@@ -132,7 +132,7 @@ namespace Interface.ViewModels
                 NotifyTabPropertiesChanged(nameof(SelectedScenario));
                 // These reset properties are passed after every scenario change because the choice
                 // affects those other tabs.
-                NotifyTabPropertiesChanged(nameof(ResetUsageParametersTab), nameof(ResetFacilityInformationTab), nameof(ResetApplianceParametersTab), nameof(ResetActivityDurationsTab));
+                NotifyTabPropertiesChanged("ResetUsageParametersTab", "ResetFacilityInformationTab", "ResetApplianceParametersTab", "ResetActivityDurationsTab");
             }
         }
 
@@ -284,7 +284,7 @@ namespace Interface.ViewModels
                     NotifyTabPropertiesChanged(nameof(IsSimulationTypeDefault), nameof(IsSimulationTypeCustom));
 
                     // Default for a certain chemical that only works for custom simulations.
-                    NotifyTabPropertiesChanged(nameof(IsEditChemicalEnabled), nameof(IsAddChemicalEnabled));
+                    NotifyTabPropertiesChanged("IsEditChemicalEnabled", "IsAddChemicalEnabled");
                 }
             }
         }
@@ -300,7 +300,7 @@ namespace Interface.ViewModels
                     NotifyTabPropertiesChanged(nameof(IsSimulationTypeDefault), nameof(IsSimulationTypeCustom));
 
                     // Default for a certain chemical that only works for custom simulations.
-                    NotifyTabPropertiesChanged(nameof(IsEditChemicalEnabled), nameof(IsAddChemicalEnabled));
+                    NotifyTabPropertiesChanged("IsEditChemicalEnabled", "IsAddChemicalEnabled");
                 }
             }
         }
@@ -322,7 +322,7 @@ namespace Interface.ViewModels
                     // old one.
                     SelectedScenario = _scenarioService.GetAll().Where(x => x.BuildingType == SelectedScenario.BuildingType && x.HasCommunalShower == value).FirstOrDefault();
                     NotifyTabPropertiesChanged(nameof(SelectedScenario));
-                    NotifyTabPropertiesChanged(nameof(HasCommunalShower), nameof(IsBuildingTypeSelectedAndHasCommunalShower));
+                    NotifyTabPropertiesChanged("HasCommunalShower", "IsBuildingTypeSelectedAndHasCommunalShower");
                 }
             }
         }
@@ -341,7 +341,7 @@ namespace Interface.ViewModels
                     // HasCommunalShower equal to !value, which is false here.
                     SelectedScenario = _scenarioService.GetAll().Where(x => x.BuildingType == SelectedScenario.BuildingType && x.HasCommunalShower == !value).FirstOrDefault();
                     NotifyTabPropertiesChanged(nameof(SelectedScenario));
-                    NotifyTabPropertiesChanged(nameof(HasCommunalShower), nameof(IsBuildingTypeSelectedAndHasCommunalShower));
+                    NotifyTabPropertiesChanged("HasCommunalShower", "IsBuildingTypeSelectedAndHasCommunalShower");
                 }
             }
         }
@@ -381,7 +381,7 @@ namespace Interface.ViewModels
                     {
                         _customSettingsService.SetCustomSetting("HouseholdScenarios.NumberOfPersons", value);
                         NotifyTabPropertiesChanged(nameof(FacilityNumberOfPeople));
-                        NotifyTabPropertiesChanged(nameof(ResetUsageParametersTab), nameof(ResetFacilityInformationTab), nameof(ResetApplianceParametersTab), nameof(ResetActivityDurationsTab));
+                        NotifyTabPropertiesChanged("ResetUsageParametersTab", "ResetFacilityInformationTab", "ResetApplianceParametersTab", "ResetActivityDurationsTab");
                     }
                 }
             }
@@ -457,7 +457,7 @@ namespace Interface.ViewModels
             // properties are passed only if the count actually changed.
             FacilityNumberOfPeople = string.Empty;
 
-            NotifyTabPropertiesChanged(nameof(SelectedScenario), nameof(IsSimulationTypeDefault), nameof(IsSimulationTypeCustom), nameof(IsFacilityTypeBoth), nameof(IsFacilityTypeBathroom), nameof(HasCommunalShower), nameof(BuildingTypeAllowsCommunalShower));
+            NotifyTabPropertiesChanged(nameof(SelectedScenario), nameof(IsSimulationTypeDefault), nameof(IsSimulationTypeCustom), nameof(IsFacilityTypeBoth), nameof(IsFacilityTypeBathroom), "HasCommunalShower", nameof(BuildingTypeAllowsCommunalShower));
             NotifyTabPropertiesChanged(nameof(IsBuildingTypeSchool), nameof(IsBuildingTypeDaycare), nameof(IsBuildingTypeOffice), nameof(IsBuildingTypeDormOrBarracks), nameof(IsBuildingTypeCommercialGym), nameof(IsBuildingTypeOther), nameof(IsBuildingTypeNotOther), nameof(OtherBuildingType));
         };
 

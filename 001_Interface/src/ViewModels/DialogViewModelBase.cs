@@ -4,12 +4,10 @@
  * every edit.
  */
 using System.Windows;
-using Business.Extensions;
+using Resources;
 using Resources.Helpers;
-using Business.Models;
 using Business.Services;
 using ModalDialog;
-using Business.Constants;
 using Core;
 
 namespace Interface.ViewModels

@@ -5,7 +5,6 @@
  * one-compartment description. Both results go into get-only properties, so they stay fixed even
  * if the setting changes while the dialog is open.
  */
-using Business.Models;
 using Business.Services;
 using ModalDialog;
 using Resources.Helpers;

@@ -10,9 +10,9 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows.Input;
 using BusinessObjects.Model;
-using Core.BusinessLogicServices.EnergyCalculations;
 using ModalDialog;
 using ModalDialog.Types;
+using Resources;
 using Resources.Helpers;
 
 namespace Interface.ViewModels

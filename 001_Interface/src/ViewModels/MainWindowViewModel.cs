@@ -7,9 +7,9 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using BusinessObjects.Model;
 using Core;
-using Core.BusinessLogicServices.DataManipulators;
 using ModalDialog;
 using ModalDialog.Types;
+using Resources;
 
 namespace Interface.ViewModels
 {
@@ -17,6 +17,8 @@ namespace Interface.ViewModels
     {       
         private string _applicationTitle;
         private UserControl _screen;
+
+        public IModalDialogManager ModalDialogManager { get; private set; }
 
         public UserControl Screen
         {

@@ -28,6 +28,7 @@ using Interface.Helpers.Report.Excel;
 using Interface.Views;
 using ModalDialog;
 using ModalDialog.Dialogs;
+using Resources;
 using Resources.Helpers;
 
 namespace Interface.ViewModels

@@ -16,7 +16,7 @@ using Business.Services;
 using Core;
 using Resources.Helpers;
 using BusinessObjects.Model;
-using ViewModelBase = Interface.ViewModels.Base.ViewModelBase;
+using ViewModelBase = Resources.ViewModelBase;
 using System.ComponentModel;
 using System.Windows.Input;
 

@@ -21,8 +21,9 @@ using Business.Services;
 using Core;
 using Interface.Helpers;
 using Interface.Helpers.Report;
-using Interface.Resources.Extensions;
-using Interface.Resources.Helpers;
+using Resources;
+using Resources.Extensions;
+using Resources.Helpers;
 using Interface.Views;
 using ModalDialog;
 using ModalDialog.Dialogs;
@@ -564,7 +565,6 @@ namespace Interface.ViewModels
             NotifyPropertyChanged(nameof(HouseInformationIconType));
             NotifyPropertyChanged(nameof(ApplianceParametersIconType));
             NotifyPropertyChanged(nameof(ActivityPatternsIconType));
-            NotifyPropertyChanged("IsSaveAvailable");
             // The reset-button properties are read from whichever tab is current, so a tab change
             // or a tab edit can change the reset label and whether the button is enabled.
             NotifyPropertyChanged(nameof(DoesCurrentTabResetButtonResetAll));

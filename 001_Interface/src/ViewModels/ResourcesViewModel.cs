@@ -2,6 +2,7 @@
  * Backs the resources page. Its one behavior is a command that returns the application to the home
  * screen through the main window model passed in.
  */
+using Resources;
 using Resources.Helpers;
 using System.Windows.Input;
 

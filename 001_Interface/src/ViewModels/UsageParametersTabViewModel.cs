@@ -1179,7 +1179,7 @@ namespace Interface.ViewModels
         public void ResetLastNavigatedTabIndexToCurrentTabIndex()
         {
             _customSettingsService.SetCustomSetting("LastNavigatedTabIndex", 3);
-            NotifyTabPropertiesChanged(nameof(LastNavigatedTabIndex));
+            NotifyTabPropertiesChanged("LastNavigatedTabIndex");
         }
 
         /// <summary>
