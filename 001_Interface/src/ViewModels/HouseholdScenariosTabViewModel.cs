@@ -108,7 +108,7 @@ namespace Interface.ViewModels
                            //Clear exposure group data. We do this in reverse order to avoid setting the exposure groups to empty in custom settings before setting them with legal values
                            for (var i = ExposureGroups.Count() - 1; i >= 0; i--)
                            {
-                               _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.Name", null, i);
+                               _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.Name", (string) null, i);
                                _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.TotalBodySurfaceArea", (double?) null, i);
                                _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.HandSurfaceArea", (double?) null, i);
                                _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.BodyWeight", (double?) null, i);
@@ -259,7 +259,7 @@ namespace Interface.ViewModels
                         {
                             if(!_customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Morning.PersonHelpingWithBath", i - 1).In("Tub bath - Bathroom #1", "Tub bath - Bathroom #2"))
                             {
-                                _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.PersonHelpingWithBath", null, i - 1);
+                                _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.PersonHelpingWithBath", (int?) null, i - 1);
                                 NotifyTabPropertiesChanged($"Person{i}MorningPersonHelpingWithBathItem");
                             }
                         }
@@ -267,7 +267,7 @@ namespace Interface.ViewModels
                         {
                             if (!_customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Evening.PersonHelpingWithBath", i - 1).In("Tub bath - Bathroom #1", "Tub bath - Bathroom #2"))
                             {
-                                _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.PersonHelpingWithBath", null, i - 1);
+                                _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.PersonHelpingWithBath", (int?) null, i - 1);
                                 NotifyTabPropertiesChanged($"Person{i}EveningPersonHelpingWithBathItem");
                             }
                         }
@@ -281,16 +281,16 @@ namespace Interface.ViewModels
                     if (i > (value?.Value ?? 0))
                     {
                         //Reset parameter values for morning
-                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.ActivityTypeAndCompartment", null, i - 1);
+                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.ActivityTypeAndCompartment", (string) null, i - 1);
                         NotifyTabPropertiesChanged("Person" + i + "MorningActivityTypeAndCompartmentItem");
 
-                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.ActivityDuration", null, i - 1);
+                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.ActivityDuration", (string) null, i - 1);
                         NotifyTabPropertiesChanged("Person" + i + "MorningActivityDuration");
 
-                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.TimeInBathroomAfterActivity", null, i - 1);
+                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.TimeInBathroomAfterActivity", (string) null, i - 1);
                         NotifyTabPropertiesChanged("Person" + i + "MorningTimeInBathroomAfterActivity");
 
-                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.PersonHelpingWithBath", null, i - 1);
+                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.PersonHelpingWithBath", (int?) null, i - 1);
                         NotifyTabPropertiesChanged("Person" + i + "MorningPersonHelpingWithBathItem");
 
                         //Reset notes for morning
@@ -299,16 +299,16 @@ namespace Interface.ViewModels
                         NotifyTabPropertiesChanged("Person" + i + "MorningNotesButtonButtonType");
                         
                         //Reset parameter values for evening
-                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.ActivityTypeAndCompartment", null, i - 1);
+                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.ActivityTypeAndCompartment", (string) null, i - 1);
                         NotifyTabPropertiesChanged("Person" + i + "EveningActivityTypeAndCompartmentItem");
 
-                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.ActivityDuration", null, i - 1);
+                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.ActivityDuration", (string) null, i - 1);
                         NotifyTabPropertiesChanged("Person" + i + "EveningActivityDuration");
 
-                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.TimeInBathroomAfterActivity", null, i - 1);
+                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.TimeInBathroomAfterActivity", (string) null, i - 1);
                         NotifyTabPropertiesChanged("Person" + i + "EveningTimeInBathroomAfterActivity");
 
-                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.PersonHelpingWithBath", null, i - 1);
+                        _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.PersonHelpingWithBath", (int?) null, i - 1);
                         NotifyTabPropertiesChanged("Person" + i + "EveningPersonHelpingWithBathItem");
 
                         //Reset notes for evening
@@ -797,7 +797,7 @@ namespace Interface.ViewModels
                         _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.ShowerBathroomBreathingRate", _customSettingsService.GetCustomSetting<double?>("HouseholdScenarios.ExposureGroup.ShowerBathroomBreathingRate", i), i - 1);
                     }
                     //reset the last setting to a blank value (e.g., in the original list there were three settings => we just moved three settings down one index and need to reset the index 2 settings to blank values)
-                    _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.Name", null, lastIndex);
+                    _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.Name", (string) null, lastIndex);
                     _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.TotalBodySurfaceArea", (double?) null, lastIndex);
                     _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.HandSurfaceArea", (double?) null, lastIndex);
                     _customSettingsService.SetCustomSetting("HouseholdScenarios.ExposureGroup.BodyWeight", (double?) null, lastIndex);

@@ -258,9 +258,9 @@ namespace Interface.ViewModels
 
 								foreach (CsbReportData report in GlobalSettings.CurrentReports)
 								{
-									// The CSB name is also built from the ResSimulation.IsCustom
-									// setting of the report.
-									var recommendedFilename = FileActions.GetRecommendedCsbExportFileName(report, !report.CustomSettingsService.GetCustomSetting<bool>("ResSimulation.IsCustom"));
+									// The CSB name marks whether the report's facility has a
+									// communal shower.
+									var recommendedFilename = FileActions.GetRecommendedCsbExportFileName(report, !report.CustomSettingsService.GetCustomSetting<bool>("CsbSimulation.IsFacilityTypeBathroomOnly"));
 									var filename = Files.GetUniqueFilenameInPath(Files.GetTemporaryDirectory(), recommendedFilename, "xlsx", true);
 									var areUnitsPpb = !ServiceManager.Instance.SharedCustomSettingsService.GetCustomSetting<bool>("Contaminant.AreUnitsPpb");
 									var generator = new CsbExcelDataGenerator()
