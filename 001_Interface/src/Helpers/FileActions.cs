@@ -952,8 +952,8 @@ namespace Interface.Helpers
                 catch (Exception)
                 {
                     // Fills the fields of the default failure result so the caller can show them.
-                    result.DisplayCaption = "Please try again.";
-                    result.DisplayMessage = "Unable to Open Scenario";
+                    result.DisplayCaption = "Unable to Open Scenario";
+                    result.DisplayMessage = "Please try again.";
                 }
 
                 // error occurred, so close databases
@@ -1314,6 +1314,11 @@ namespace Interface.Helpers
                                 henrysLawConstantExisting.UpdatedDate = henrysLawConstantOriginal.UpdatedDate;
                             }
                         }
+
+                        // The added rows and the merged template rows are written to the new
+                        // working copy, each through the context that holds them.
+                        resScenarioService.SaveChanges();
+                        exportService.SaveChanges();
 
                         // Fixed values for an upgraded household file are written first, so a
                         // carried-over setting with the same name, applied below, replaces them.

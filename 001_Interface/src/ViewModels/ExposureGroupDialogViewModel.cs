@@ -12,6 +12,7 @@ using Core;
 using ModalDialog;
 using System;
 using System.ComponentModel;
+using Resources;
 using Resources.Helpers;
 using System.Windows.Input;
 
