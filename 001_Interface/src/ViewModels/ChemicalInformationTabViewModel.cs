@@ -1747,7 +1747,7 @@ namespace Interface.ViewModels
 		}
 
 		/// <summary>
-		/// Set only from validation. A change raises the missing-parameter and exposure-route
+		/// Set only from validation. A change raises its own and the exposure-route
 		/// notifications, so the route text and brush refresh.
 		/// </summary>
 		public bool AreInhalationParametersAvailable
@@ -1758,7 +1758,7 @@ namespace Interface.ViewModels
 				if (value != _areInhalationParametersAvailable)
 				{
 					_areInhalationParametersAvailable = value;
-					NotifyTabPropertiesChanged(new string[] { "AreInhalationParametersMissing" });
+					NotifyTabPropertiesChanged(new string[] { "AreInhalationParametersAvailable" });
 					NotifyTabPropertiesChanged(new string[] { "ExposureRoutesAvailable", "ExposureRoutesWarningBrush" });
 				}
 			}
@@ -1772,7 +1772,7 @@ namespace Interface.ViewModels
 				if (value != _areDermalCoefficientsAvailable)
 				{
 					_areDermalCoefficientsAvailable = value;
-					NotifyTabPropertiesChanged(new string[] { "AreDermalCoefficientsMissing" });
+					NotifyTabPropertiesChanged(new string[] { "AreDermalCoefficientsAvailable" });
 					NotifyTabPropertiesChanged(new string[] { "ExposureRoutesAvailable", "ExposureRoutesWarningBrush" });
 				}
 			}
