@@ -10,7 +10,6 @@
  */
 using Business.Services;
 using Core;
-using Core.Classes;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;

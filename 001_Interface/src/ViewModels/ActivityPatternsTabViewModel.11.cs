@@ -11,7 +11,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using BusinessObjects.Model.CustomSetting;
+using static BusinessObjects.Model.CustomSetting;
 using Core;
 
 namespace Interface.ViewModels
@@ -432,7 +432,7 @@ namespace Interface.ViewModels
                 NotifyTabPropertiesChanged(nameof(ActivityTypeAndCompartmentList));
                 // ResetActivityPatternTab is announced too, so anything bound to it is
                 // re-evaluated once the choices change.
-                NotifyTabPropertiesChanged(nameof(ResetActivityPatternTab));
+                NotifyTabPropertiesChanged("ResetActivityPatternTab");
             }
         }
         /// <summary>
@@ -453,7 +453,7 @@ namespace Interface.ViewModels
                 // with a new list of People 1 and 2 leaves no target person.
                 TargetPersonItem = TargetPersonList?.Where(x => x.People == targetPerson).FirstOrDefault();
                 NotifyTabPropertiesChanged(nameof(TargetPersonList));
-                NotifyTabPropertiesChanged(nameof(ResetActivityPatternTab));
+                NotifyTabPropertiesChanged("ResetActivityPatternTab");
             }
         }
         /// <summary>

@@ -2,8 +2,8 @@
  * Keeps the activity-pattern settings in step with the view. Every editable property reads and
  * writes a keyed entry in the custom settings store, and each setter raises change notifications
  * so that dependent fields refresh. Each of the eight people has one nullable flag, indexed 0 to
- * 7. That flag drives their home-all-day and away-from-home properties, their enabled state and
- * the tab-wide away flag. The derived morning and evening start times are recomputed on every read
+ * 7. That flag drives their home-all-day and away-from-home properties and the tab-wide away
+ * flag. The derived morning and evening start times are recomputed on every read
  * by running a time validation check over the settings and scenario services.
  * IsScenarioChangeOrReset holds back the cascading notifications during a scenario change or
  * reset.
@@ -11,13 +11,8 @@
 namespace Interface.ViewModels
 {
     using Business.Calculators;
-    using Business.Extensions;
-    using Business.ModelScenario;
     using Business.Services;
     using Core;
-    using Core.CustomAttributes;
-    using Core.Extensions;
-    using Interface.Resources;
     using ModalDialog;
     using Resources;
     using Resources.Helpers;
@@ -27,26 +22,8 @@ namespace Interface.ViewModels
     /// <summary>
     /// Represents the view model for the Activity Patterns tab.
     /// </summary>
-    public class ActivityPatternsTabViewModel : TabViewModelBase, IDataErrorInfo
+    public partial class ActivityPatternsTabViewModel : TabViewModelBase, IDataErrorInfo
     {
-        #region Fields
-        /// <summary>
-        /// Backing store for every editable value here. Keys are dotted paths, and the per-person
-        /// flag adds an index argument from 0 to 7. Getters keep no copy of their own, so every
-        /// read returns what the store currently holds.
-        /// </summary>
-        private readonly CustomSettingsService _customSettingsService;
-        /// <summary>
-        /// Used only as an input to the start-time validation checks in the derived time getters.
-        /// </summary>
-        private readonly ResScenarioService _scenarioService;
-        /// <summary>
-        /// Created on the first read of ViewActivityPatternCommand and reused afterwards, so every
-        /// binding gets the same command instance.
-        /// </summary>
-        private RelayCommand _viewActivityPatternCommand;
-        #endregion
-
         #region Properties
         /// <summary>
         /// Tells if you are changing scenarios or not so “TimeBetweenShowers” and its ties don't clip on tab change.
@@ -56,131 +33,12 @@ namespace Interface.ViewModels
         /// <summary>
         /// Gets a value indicating whether person one is enabled or not.
         /// </summary>
-        public bool IsPerson1Enabled { get => IsPerson1AwayFromHome || IsPerson1HomeAllDay; }
+        public bool IsPerson1Enabled { get => NumberOfPersons >= 1; }
 
         /// <summary>
         /// Gets a value indicating whether person two is enabled or not.
         /// </summary>
-        public bool IsPerson2Enabled { get => IsPerson2AwayFromHome || IsPerson2HomeAllDay; }
-
-        /// <summary>
-        /// Gets a value indicating whether person three is enabled or not.
-        /// </summary>
-        public bool IsPerson3Enabled { get => IsPerson3AwayFromHome || IsPerson3HomeAllDay; }
-
-        /// <summary>
-        /// Gets a value indicating whether person four is enabled or not.
-        /// </summary>
-        public bool IsPerson4Enabled { get => IsPerson4AwayFromHome || IsPerson4HomeAllDay; }
-
-        /// <summary>
-        /// Gets a value indicating whether person five is enabled or not.
-        /// </summary>
-        public bool IsPerson5Enabled { get => IsPerson5AwayFromHome || IsPerson5HomeAllDay; }
-
-        /// <summary>
-        /// Gets a value indicating whether person six is enabled or not.
-        /// </summary>
-        public bool IsPerson6Enabled { get => IsPerson6AwayFromHome || IsPerson6HomeAllDay; }
-
-        /// <summary>
-        /// Gets a value indicating whether person seven is enabled or not.
-        /// </summary>
-        public bool IsPerson7Enabled { get => IsPerson7AwayFromHome || IsPerson7HomeAllDay; }
-
-        /// <summary>
-        /// Gets a value indicating whether person eight is enabled or not.
-        /// </summary>
-        public bool IsPerson8Enabled { get => IsPerson8AwayFromHome || IsPerson8HomeAllDay; }
-
-        /// <summary>
-        /// Gets the morning hour
-        /// </summary>
-        public string ActivityStartTimesMorningHoursBathroom1
-        {
-            // Runs a fresh validation pass on every read and caches nothing. The value always
-            // reflects the current settings, but each read repeats the whole check, and reading an
-            // hour and minute pair runs it twice.
-            get
-            {
-                // Result buffer that the getter reads after the check returns. Arrays are
-                // reference types, so any start times the call writes into this array are visible
-                // here.
-                var times = new [] { Constants.NOT_SET, Constants.NOT_SET };
-                // Parallel to times: element i tells whether times[i] should be shown. Both start
-                // as false, so nothing is displayed unless the check turns a flag on.
-                var shouldDisplay = new [] { false, false };
-                // A new checker instance is made per read; nothing from an earlier read carries
-                // over.
-                var _validationChecks = new Business.Calculators.TimeValidationChecks();
-
-                // Slot 0 is the morning case. Either a reported error or a cleared display flag
-                // for element 1 yields null, which leaves the bound field empty instead of showing
-                // a time.
-                if (_validationChecks.DoTimeSettingsCauseErrors(_customSettingsService, _scenarioService, 0, ValidationCheckKeys.ACTIVITY_START_END_TIME_TEST, times, shouldDisplay)
-                    || !shouldDisplay[1])
-                {
-                    // Null is the signal for no time to show; the view gets no placeholder text.
-                    return null;
-                }
-
-                // The conversion returns a string array whose element 0 is used as the hour text.
-                // The minutes property below takes element 1 of the same conversion, so both
-                // fields show parts of one time value.
-                return CalculationHelpers.ConvertMinutesToTimeString(times[1])[0].ToCleanHours();
-            }
-        }
-
-        /// <summary>
-        /// Gets the morning minute
-        /// </summary>
-        public string ActivityStartTimesMorningMinutesBathroom1
-        {
-            // Same check arguments as the hour property above. The hour and minute fields only
-            // describe the same time while both getters pass identical inputs, so a change to one
-            // getter's arguments needs the same change in the other.
-            get
-            {
-                var times = new [] { Constants.NOT_SET, Constants.NOT_SET };
-                var shouldDisplay = new [] { false, false };
-                var _validationChecks = new Business.Calculators.TimeValidationChecks();
-
-                if (_validationChecks.DoTimeSettingsCauseErrors(_customSettingsService, _scenarioService, 0, ValidationCheckKeys.ACTIVITY_START_END_TIME_TEST, times, shouldDisplay)
-                    || !shouldDisplay[1])
-                {
-                    return null;
-                }
-
-                // Element 1 of the converted time is the minute part, passed through
-                // ToCleanMinutes.
-                return CalculationHelpers.ConvertMinutesToTimeString(times[1])[1].ToCleanMinutes();
-            }
-        }
-
-        /// <summary>
-        /// Gets the morning hour for bathroom 2
-        /// </summary>
-        public string ActivityStartTimesMorningHoursBathroom2
-        {
-            // Uses check slot 0 and result element 1, the same inputs as the bathroom 1 morning
-            // properties above.
-            get
-            {
-                var times = new [] { Constants.NOT_SET, Constants.NOT_SET };
-                var shouldDisplay = new [] { false, false };
-                var _validationChecks = new Business.Calculators.TimeValidationChecks();
-
-                if (_validationChecks.DoTimeSettingsCauseErrors(_customSettingsService, _scenarioService, 0, ValidationCheckKeys.ACTIVITY_START_END_TIME_TEST, times, shouldDisplay)
-                    || !shouldDisplay[1])
-                {
-                    return null;
-                }
-
-                // Hour text comes from element 0 of the converted array, as in the other hour
-                // getters.
-                return CalculationHelpers.ConvertMinutesToTimeString(times[1])[0].ToCleanHours();
-            }
-        }
+        public bool IsPerson2Enabled { get => NumberOfPersons >= 2; }
 
         /// <summary>
         /// Gets the morning minute for bathroom 2

@@ -16,7 +16,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using ViewModelBase;
 
 namespace Interface.ViewModels {
     public partial class ActivityPatternsTabViewModel : TabViewModelBase, IDataErrorInfo {

@@ -1,8 +1,6 @@
 /*
  * Holds the activity-end-time and away-from-home parts of the activity patterns tab view model.
- * Enabled flags are computed from the shared _checkboxTimesModels and _imagesModels lists: entries
- * 0–3 drive bathroom 1, entries 4–7 drive bathroom 2, and entry 10 plus the AllPeopleHome image
- * drive the away-from-home state. When those flags change,
+ * When the bathroom end-time enabled flags change,
  * UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled raises change notifications and then
  * clears or fills the hour and minute strings. LoadAwayFromHomeDefaultTimesIfNull and
  * SetAwayFromHomeTimesToNullIfAllPeopleAreHomeAllDay do the same for the away times, with defaults
@@ -10,15 +8,10 @@
  */
 using System.ComponentModel;
 using Business.Calculators;
-using Business.CleaningManagement;
 using Business.Services;
 using Core;
-using Core.Apportion;
-using Core.Mutate;
 using Interface.Helpers.Report;
-using Interface.Views.AirflowActivityRateEditors;
 using Interface.Views.Dialogs;
-using Interface.Views.ShowerActivityRateEditors;
 using Resources.Helpers;
 using BusinessObjects.Model;
 
@@ -45,66 +38,6 @@ namespace Interface.ViewModels
 		}
 
 		#region Activity End Times
-
-		/// <summary>
-		/// True only when all of entries 0–3 are present; a single absent entry disables bathroom 1
-		/// end times.
-		/// </summary>
-		public bool ActivityEndTimesMorningBathroom1Enabled
-		{
-			get
-			{
-				return _checkboxTimesModels[0].IsActivityPresent && _checkboxTimesModels[1].IsActivityPresent &&
-				       _checkboxTimesModels[2].IsActivityPresent && _checkboxTimesModels[3].IsActivityPresent;
-			}
-		}
-
-		/// <summary>
-		/// Same test as the morning flag, so morning and evening end times for bathroom 1 are
-		/// always enabled or disabled together.
-		/// </summary>
-		public bool ActivityEndTimesEveningBathroom1Enabled
-		{
-			get
-			{
-				return _checkboxTimesModels[0].IsActivityPresent && _checkboxTimesModels[1].IsActivityPresent &&
-				       _checkboxTimesModels[2].IsActivityPresent && _checkboxTimesModels[3].IsActivityPresent;
-			}
-		}
-
-		/// <summary>
-		/// Bathroom 2 applies the same all-present rule to entries 4–7.
-		/// </summary>
-		public bool ActivityEndTimesMorningBathroom2Enabled
-		{
-			get
-			{
-				return _checkboxTimesModels[4].IsActivityPresent && _checkboxTimesModels[5].IsActivityPresent &&
-				       _checkboxTimesModels[6].IsActivityPresent && _checkboxTimesModels[7].IsActivityPresent;
-			}
-		}
-
-		public bool ActivityEndTimesEveningBathroom2Enabled
-		{
-			get
-			{
-				return _checkboxTimesModels[4].IsActivityPresent && _checkboxTimesModels[5].IsActivityPresent &&
-				       _checkboxTimesModels[6].IsActivityPresent && _checkboxTimesModels[7].IsActivityPresent;
-			}
-		}
-
-		/// <summary>
-		/// These auto-properties raise no change notification of their own; null means the time has
-		/// been cleared.
-		/// </summary>
-		public string ActivityEndTimesMorningHoursBathroom1 { get; set; }
-		public string ActivityEndTimesMorningMinutesBathroom1 { get; set; }
-		public string ActivityEndTimesMorningHoursBathroom2 { get; set; }
-		public string ActivityEndTimesMorningMinutesBathroom2 { get; set; }
-		public string ActivityEndTimesEveningHoursBathroom1 { get; set; }
-		public string ActivityEndTimesEveningMinutesBathroom1 { get; set; }
-		public string ActivityEndTimesEveningHoursBathroom2 { get; set; }
-		public string ActivityEndTimesEveningMinutesBathroom2 { get; set; }
 
 		/// <summary>
 		/// Each of the four time pairs is either cleared when its flag is off or filled from
@@ -197,17 +130,6 @@ namespace Interface.ViewModels
 		#endregion
 
 		#region Away From Home Times
-
-		/// <summary>
-		/// False only when the AllPeopleHome image and entry 10 are both present; if either is
-		/// absent, someone is treated as away.
-		/// </summary>
-		public bool ArePeopleAwayFromHome => !(_imagesModels[(int)HomeImages.AllPeopleHome].IsActivityPresent && _checkboxTimesModels[10].IsActivityPresent);
-
-		public string AwayFromHomeStartTimeHours { get; set; }
-		public string AwayFromHomeStartTimeMinutes { get; set; }
-		public string AwayFromHomeEndTimeHours { get; set; }
-		public string AwayFromHomeEndTimeMinutes { get; set; }
 
 		/// <summary>
 		/// Only null values are replaced, so an empty string entered by the user is kept, unlike

@@ -6,18 +6,6 @@
  * when NumberOfPersons reaches that person's number, so values left on hidden persons never enable
  * the button. Nothing is cached: every read repeats all the lookups and list scans.
  */
-using BusinessObjects.Classes;
-using BusinessObjects.Classes.ProcessingCommandModels;
-using BusinessObjects.Classes.ResultsModels;
-using BusinessObjects.Classes.UserInterfaceModels;
-using Core.Classes.Celeritas;
-using Core.Classes.FrontendOnlyModels;
-using Core.Classes.Results;
-using Core.Classes.SessionState;
-using DataObjects;
-using DataObjects.Services;
-using Interface.Properties;
-using Interface.ViewModels.Base;
 using System.ComponentModel;
 using System.Linq;
 

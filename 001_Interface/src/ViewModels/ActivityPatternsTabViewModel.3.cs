@@ -8,10 +8,6 @@
  * turn, then the shared limits and bathroom schedules, then the home and away settings, and the
  * flag is lowered last.
  */
-using Business.Enums;
-using Business.Helpers;
-using Core.Enums;
-using Core.Utility;
 using System;
 using System.ComponentModel;
 using System.Linq;

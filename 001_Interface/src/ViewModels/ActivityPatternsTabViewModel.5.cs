@@ -9,28 +9,7 @@
 using System;
 using System.ComponentModel;
 using Business;
-using Business.DataTableObjects;
-using Business.Objects;
-using Business.Objects.Exceptions;
-using Business.Objects.Utilities;
 using Business.Services;
-using BusinessHelpers;
-using BusinessHelpers.BuildingTab;
-using BusinessObjects.ActivityPatterns;
-using BusinessObjects.BuildingTab;
-using BusinessObjects.BuildingTab.SelectListItems;
-using BusinessObjects.Objects;
-using BusinessObjects.PersonTab;
-using BusinessObjects.PersonTab.BathingFrequencies;
-using BusinessObjects.PersonTab.SelectListItems;
-using BusinessObjects.PersonTab.ShowerFrequencies;
-using BusinessObjects.VolatileContaminants;
-using Common;
-using Interface.CustomAttribute;
-using Interface.CustomResources;
-using Interface.GeneratedCode;
-using Interface.UserControls;
-using static Interface.ViewModels.UtilityActivityViewModel;
 #endregion
 
 namespace Interface.ViewModels

@@ -7,11 +7,8 @@
  * IsTabComplete joins two checks: a person count stored through CustomSettingsService, and the
  * absence of validation messages.
  */
-using Business.Contracts.Services;
 using Business.Services;
-using Core.CustomExtensions;
-using Core.Enums;
-using Interface.ViewModels.Validation;
+using Core;
 using Resources.Helpers;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -79,162 +76,411 @@ namespace Interface.ViewModels
 
         #region Properties 
         /// <summary>
-        /// Get-only, so it can be assigned only during construction. IsTabComplete does not use it;
-        /// it reads the person count from the settings service instead.
+        /// Read from the household's stored person count on every read, the same setting
+        /// IsTabComplete checks; 0 while no count is stored.
         /// </summary>
-        public int NumberOfPersons { get; }
+        public int NumberOfPersons => _customSettingsService.GetCustomSetting<int>("HouseholdScenarios.NumberOfPersons");
+        /// <summary>
+        /// True only when the house has exactly two bathrooms with showers; an unset count reads as 0.
+        /// </summary>
+        public bool IsNumberOfBathroomsWithShowersTwo => _customSettingsService.GetCustomSetting<int>("HouseInformation.NumberOfBathroomsWithShowers") == 2;
         #endregion
 
 
         #region Person 1
         // Person 1: Morning
-        public GenericItem Person1MorningActivityTypeAndCompartmentItem { get; set; }
+        public GenericItem Person1MorningActivityTypeAndCompartmentItem
+        {
+            get
+            {
+                string person1MorningActivityTypeAndCompartment = _customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Morning.ActivityTypeAndCompartment", 0);
+                return ActivityTypeAndCompartmentList?.Where(x => x.Value == person1MorningActivityTypeAndCompartment).FirstOrDefault();
+            }
+            set
+            {
+                if ((value?.Value ?? "") != (Person1MorningActivityTypeAndCompartmentItem?.Value ?? ""))
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.ActivityTypeAndCompartment", value?.Value, 0);
+
+                    if (string.IsNullOrEmpty(value?.Value))
+                    {
+                        Person1MorningActivityDuration = null;
+                        Person1MorningTimeInBathroomAfterActivity = null;
+                        Person1MorningPersonHelpingWithBathItem = null;
+                    }
+                    else
+                    {
+                        Person1MorningActivityDuration = (Person1MorningActivityTypeAndCompartmentItem?.Value == "Showering - Shower #1" || Person1MorningActivityTypeAndCompartmentItem?.Value == "Showering - Shower #2") ? GetDefaultParameter("ScenarioDefaultShowerDuration") : GetDefaultParameter("ScenarioDefaultBathDuration");
+                        Person1MorningTimeInBathroomAfterActivity = GetDefaultParameter("ScenarioDefaultTimeInBathroomAfterActivity");
+                        Person1MorningPersonHelpingWithBathItem = null;
+                    }
+
+                    if (IsScenarioChangeOrReset == false)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(IsPerson1MorningPersonHelpingWithBathEnabled));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningActivityTypeAndCompartmentItem), nameof(Person1MorningActivityDuration), nameof(Person1MorningTimeInBathroomAfterActivity), nameof(Person1MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningActivityTypeAndCompartmentItem), nameof(Person1EveningActivityDuration), nameof(Person1EveningTimeInBathroomAfterActivity), nameof(Person1EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesMorningHoursBathroom1), nameof(ActivityStartTimesMorningMinutesBathroom1), nameof(ActivityStartTimesMorningHoursBathroom2), nameof(ActivityStartTimesMorningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
         /// <summary>
         /// Durations are strings, so text the user typed is held exactly as entered, including text
         /// that is not a number, and validation sees the raw input.
         /// </summary>
-        public string Person1MorningActivityDuration { get; set; }
+        public string Person1MorningActivityDuration
+        {
+            get => _customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Morning.ActivityDuration", 0);
+            set
+            {
+                if (value != Person1MorningActivityDuration)
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.ActivityDuration", value, 0);
+
+                    if (IsScenarioChangeOrReset)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningActivityDuration));
+                    }
+                    else
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningActivityTypeAndCompartmentItem), nameof(Person1MorningActivityDuration), nameof(Person1MorningTimeInBathroomAfterActivity), nameof(Person1MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningActivityTypeAndCompartmentItem), nameof(Person1EveningActivityDuration), nameof(Person1EveningTimeInBathroomAfterActivity), nameof(Person1EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesMorningHoursBathroom1), nameof(ActivityStartTimesMorningMinutesBathroom1), nameof(ActivityStartTimesMorningHoursBathroom2), nameof(ActivityStartTimesMorningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
         /// <summary>
         /// A string like the duration above it, so the raw text is kept for the validation named in
         /// DefaultValidationProperties.
         /// </summary>
-        public string Person1MorningTimeInBathroomAfterActivity { get; set; }
+        public string Person1MorningTimeInBathroomAfterActivity
+        {
+            get => _customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Morning.TimeInBathroomAfterActivity", 0);
+            set
+            {
+                if (value != Person1MorningTimeInBathroomAfterActivity)
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.TimeInBathroomAfterActivity", value, 0);
+
+                    if (IsScenarioChangeOrReset)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningTimeInBathroomAfterActivity));
+                    }
+                    else
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningActivityTypeAndCompartmentItem), nameof(Person1MorningActivityDuration), nameof(Person1MorningTimeInBathroomAfterActivity), nameof(Person1MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningActivityTypeAndCompartmentItem), nameof(Person1EveningActivityDuration), nameof(Person1EveningTimeInBathroomAfterActivity), nameof(Person1EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesMorningHoursBathroom1), nameof(ActivityStartTimesMorningMinutesBathroom1), nameof(ActivityStartTimesMorningHoursBathroom2), nameof(ActivityStartTimesMorningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
         /// <summary>
         /// A PersonItem, the same type as the entries in the per-member helper lists. It can hold
         /// null when nobody is chosen.
         /// </summary>
-        public PersonItem Person1MorningPersonHelpingWithBathItem { get; set; }
+        public PersonItem Person1MorningPersonHelpingWithBathItem
+        {
+            get
+            {
+                int? person1MorningPersonHelpingWithBath = _customSettingsService.GetCustomSetting<int?>("ActivityPatterns.People.Morning.PersonHelpingWithBath", 0);
+                return Person1PersonsHelpingWithBathList?.Where(x => x.People == person1MorningPersonHelpingWithBath).FirstOrDefault();
+            }
+            set
+            {
+                if (value?.People != Person1MorningPersonHelpingWithBathItem?.People)
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.PersonHelpingWithBath", value?.People, 0);
+
+                    if (IsScenarioChangeOrReset)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningPersonHelpingWithBathItem));
+                    }
+                    else
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningActivityTypeAndCompartmentItem), nameof(Person1MorningActivityDuration), nameof(Person1MorningTimeInBathroomAfterActivity), nameof(Person1MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningActivityTypeAndCompartmentItem), nameof(Person1EveningActivityDuration), nameof(Person1EveningTimeInBathroomAfterActivity), nameof(Person1EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesMorningHoursBathroom1), nameof(ActivityStartTimesMorningMinutesBathroom1), nameof(ActivityStartTimesMorningHoursBathroom2), nameof(ActivityStartTimesMorningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
 
         // Person 1: Evening
-        public GenericItem Person1EveningActivityTypeAndCompartmentItem { get; set; }
-        public string Person1EveningActivityDuration { get; set; }
-        public string Person1EveningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person1EveningPersonHelpingWithBathItem { get; set; }
+        public GenericItem Person1EveningActivityTypeAndCompartmentItem
+        {
+            get
+            {
+                string person1EveningActivityTypeAndCompartment = _customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Evening.ActivityTypeAndCompartment", 0);
+                return ActivityTypeAndCompartmentList?.Where(x => x.Value == person1EveningActivityTypeAndCompartment).FirstOrDefault();
+            }
+            set
+            {
+                if ((value?.Value ?? "") != (Person1EveningActivityTypeAndCompartmentItem?.Value ?? ""))
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.ActivityTypeAndCompartment", value?.Value, 0);
+
+                    if (string.IsNullOrEmpty(value?.Value))
+                    {
+                        Person1EveningActivityDuration = null;
+                        Person1EveningTimeInBathroomAfterActivity = null;
+                        Person1EveningPersonHelpingWithBathItem = null;
+                    }
+                    else
+                    {
+                        Person1EveningActivityDuration = (Person1EveningActivityTypeAndCompartmentItem?.Value == "Showering - Shower #1" || Person1EveningActivityTypeAndCompartmentItem?.Value == "Showering - Shower #2") ? GetDefaultParameter("ScenarioDefaultShowerDuration") : GetDefaultParameter("ScenarioDefaultBathDuration");
+                        Person1EveningTimeInBathroomAfterActivity = GetDefaultParameter("ScenarioDefaultTimeInBathroomAfterActivity");
+                        Person1EveningPersonHelpingWithBathItem = null;
+                    }
+
+                    if (IsScenarioChangeOrReset == false)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(IsPerson1EveningPersonHelpingWithBathEnabled));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningActivityTypeAndCompartmentItem), nameof(Person1MorningActivityDuration), nameof(Person1MorningTimeInBathroomAfterActivity), nameof(Person1MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningActivityTypeAndCompartmentItem), nameof(Person1EveningActivityDuration), nameof(Person1EveningTimeInBathroomAfterActivity), nameof(Person1EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths), nameof(AwayFromHomeEndTimeHours));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesEveningHoursBathroom1), nameof(ActivityStartTimesEveningMinutesBathroom1), nameof(ActivityStartTimesEveningHoursBathroom2), nameof(ActivityStartTimesEveningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
+        public string Person1EveningActivityDuration
+        {
+            get => _customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Evening.ActivityDuration", 0);
+            set
+            {
+                if (value != Person1EveningActivityDuration)
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.ActivityDuration", value, 0);
+
+                    if (IsScenarioChangeOrReset)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningActivityDuration));
+                    }
+                    else
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningActivityTypeAndCompartmentItem), nameof(Person1MorningActivityDuration), nameof(Person1MorningTimeInBathroomAfterActivity), nameof(Person1MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningActivityTypeAndCompartmentItem), nameof(Person1EveningActivityDuration), nameof(Person1EveningTimeInBathroomAfterActivity), nameof(Person1EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths), nameof(AwayFromHomeEndTimeHours));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesEveningHoursBathroom1), nameof(ActivityStartTimesEveningMinutesBathroom1), nameof(ActivityStartTimesEveningHoursBathroom2), nameof(ActivityStartTimesEveningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
+        public string Person1EveningTimeInBathroomAfterActivity
+        {
+            get => _customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Evening.TimeInBathroomAfterActivity", 0);
+            set
+            {
+                if (value != Person1EveningTimeInBathroomAfterActivity)
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.TimeInBathroomAfterActivity", value, 0);
+
+                    if (IsScenarioChangeOrReset)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningTimeInBathroomAfterActivity));
+                    }
+                    else
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningActivityTypeAndCompartmentItem), nameof(Person1MorningActivityDuration), nameof(Person1MorningTimeInBathroomAfterActivity), nameof(Person1MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningActivityTypeAndCompartmentItem), nameof(Person1EveningActivityDuration), nameof(Person1EveningTimeInBathroomAfterActivity), nameof(Person1EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths), nameof(AwayFromHomeEndTimeHours));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesEveningHoursBathroom1), nameof(ActivityStartTimesEveningMinutesBathroom1), nameof(ActivityStartTimesEveningHoursBathroom2), nameof(ActivityStartTimesEveningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
+        public PersonItem Person1EveningPersonHelpingWithBathItem
+        {
+            get
+            {
+                int? person1EveningPersonHelpingWithBath = _customSettingsService.GetCustomSetting<int?>("ActivityPatterns.People.Evening.PersonHelpingWithBath", 0);
+                return Person1PersonsHelpingWithBathList?.Where(x => x.People == person1EveningPersonHelpingWithBath).FirstOrDefault();
+            }
+            set
+            {
+                if (value?.People != Person1EveningPersonHelpingWithBathItem?.People)
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Evening.PersonHelpingWithBath", value?.People, 0);
+
+                    if (IsScenarioChangeOrReset)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningPersonHelpingWithBathItem));
+                    }
+                    else
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1MorningActivityTypeAndCompartmentItem), nameof(Person1MorningActivityDuration), nameof(Person1MorningTimeInBathroomAfterActivity), nameof(Person1MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person1EveningActivityTypeAndCompartmentItem), nameof(Person1EveningActivityDuration), nameof(Person1EveningTimeInBathroomAfterActivity), nameof(Person1EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths), nameof(AwayFromHomeEndTimeHours));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesEveningHoursBathroom1), nameof(ActivityStartTimesEveningMinutesBathroom1), nameof(ActivityStartTimesEveningHoursBathroom2), nameof(ActivityStartTimesEveningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
+        public bool IsPerson1MorningPersonHelpingWithBathEnabled => IsPerson1Enabled && (Person1MorningActivityTypeAndCompartmentItem?.Value).In("Tub bath - Bathroom #1", "Tub bath - Bathroom #2", "Tub bath - Shower #1", "Tub bath - Shower #2");
+        public bool IsPerson1EveningPersonHelpingWithBathEnabled => IsPerson1Enabled && (Person1EveningActivityTypeAndCompartmentItem?.Value).In("Tub bath - Bathroom #1", "Tub bath - Bathroom #2", "Tub bath - Shower #1", "Tub bath - Shower #2");
+        public List<PersonItem> Person1PersonsHelpingWithBathList { get => _person1PersonsHelpingWithBathList; set { _person1PersonsHelpingWithBathList = value; NotifyTabPropertiesChanged(nameof(Person1PersonsHelpingWithBathList)); } }
         #endregion
         #region Person 2
         // Person 2: Morning
-        public GenericItem Person2MorningActivityTypeAndCompartmentItem { get; set; }
-        public string Person2MorningActivityDuration { get; set; }
-        public string Person2MorningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person2MorningPersonHelpingWithBathItem { get; set; }
+        public GenericItem Person2MorningActivityTypeAndCompartmentItem
+        {
+            get
+            {
+                string person2MorningActivityTypeAndCompartment = _customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Morning.ActivityTypeAndCompartment", 1);
+                return ActivityTypeAndCompartmentList?.Where(x => x.Value == person2MorningActivityTypeAndCompartment).FirstOrDefault();
+            }
+            set
+            {
+                if ((value?.Value ?? "") != (Person2MorningActivityTypeAndCompartmentItem?.Value ?? ""))
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.ActivityTypeAndCompartment", value?.Value, 1);
 
-        // Person 2: Evening
-        public GenericItem Person2EveningActivityTypeAndCompartmentItem { get; set; }
-        public string Person2EveningActivityDuration { get; set; }
-        public string Person2EveningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person2EveningPersonHelpingWithBathItem { get; set; }
-        #endregion
-        #region Person 3
-        // Person 3: Morning
-        public GenericItem Person3MorningActivityTypeAndCompartmentItem { get; set; }
-        public string Person3MorningActivityDuration { get; set; }
-        public string Person3MorningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person3MorningPersonHelpingWithBathItem { get; set; }
+                    if (string.IsNullOrEmpty(value?.Value))
+                    {
+                        Person2MorningActivityDuration = null;
+                        Person2MorningTimeInBathroomAfterActivity = null;
+                        Person2MorningPersonHelpingWithBathItem = null;
+                    }
+                    else
+                    {
+                        Person2MorningActivityDuration = (Person2MorningActivityTypeAndCompartmentItem?.Value == "Showering - Shower #1" || Person2MorningActivityTypeAndCompartmentItem?.Value == "Showering - Shower #2") ? GetDefaultParameter("ScenarioDefaultShowerDuration") : GetDefaultParameter("ScenarioDefaultBathDuration");
+                        Person2MorningTimeInBathroomAfterActivity = GetDefaultParameter("ScenarioDefaultTimeInBathroomAfterActivity");
+                        Person2MorningPersonHelpingWithBathItem = null;
+                    }
 
-        // Person 3: Evening
-        public GenericItem Person3EveningActivityTypeAndCompartmentItem { get; set; }
-        public string Person3EveningActivityDuration { get; set; }
-        public string Person3EveningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person3EveningPersonHelpingWithBathItem { get; set; }
-        #endregion
-        #region Person 4
-        // Person 4: Morning
-        public GenericItem Person4MorningActivityTypeAndCompartmentItem { get; set; }
-        public string Person4MorningActivityDuration { get; set; }
-        public string Person4MorningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person4MorningPersonHelpingWithBathItem { get; set; }
+                    if (IsScenarioChangeOrReset == false)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(IsPerson2MorningPersonHelpingWithBathEnabled));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person2MorningActivityTypeAndCompartmentItem), nameof(Person2MorningActivityDuration), nameof(Person2MorningTimeInBathroomAfterActivity), nameof(Person2MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person2EveningActivityTypeAndCompartmentItem), nameof(Person2EveningActivityDuration), nameof(Person2EveningTimeInBathroomAfterActivity), nameof(Person2EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesMorningHoursBathroom1), nameof(ActivityStartTimesMorningMinutesBathroom1), nameof(ActivityStartTimesMorningHoursBathroom2), nameof(ActivityStartTimesMorningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
+        public string Person2MorningActivityDuration
+        {
+            get => _customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Morning.ActivityDuration", 1);
+            set
+            {
+                if (value != Person2MorningActivityDuration)
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.ActivityDuration", value, 1);
 
-        // Person 4: Evening
-        public GenericItem Person4EveningActivityTypeAndCompartmentItem { get; set; }
-        public string Person4EveningActivityDuration { get; set; }
-        public string Person4EveningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person4EveningPersonHelpingWithBathItem { get; set; }
-        #endregion
-        #region Person 5
-        // Person 5: Morning
-        public GenericItem Person5MorningActivityTypeAndCompartmentItem { get; set; }
-        public string Person5MorningActivityDuration { get; set; }
-        public string Person5MorningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person5MorningPersonHelpingWithBathItem { get; set; }
+                    if (IsScenarioChangeOrReset)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person2MorningActivityDuration));
+                    }
+                    else
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person2MorningActivityTypeAndCompartmentItem), nameof(Person2MorningActivityDuration), nameof(Person2MorningTimeInBathroomAfterActivity), nameof(Person2MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person2EveningActivityTypeAndCompartmentItem), nameof(Person2EveningActivityDuration), nameof(Person2EveningTimeInBathroomAfterActivity), nameof(Person2EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesMorningHoursBathroom1), nameof(ActivityStartTimesMorningMinutesBathroom1), nameof(ActivityStartTimesMorningHoursBathroom2), nameof(ActivityStartTimesMorningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
+        public string Person2MorningTimeInBathroomAfterActivity
+        {
+            get => _customSettingsService.GetCustomSetting<string>("ActivityPatterns.People.Morning.TimeInBathroomAfterActivity", 1);
+            set
+            {
+                if (value != Person2MorningTimeInBathroomAfterActivity)
+                {
+                    _customSettingsService.SetCustomSetting("ActivityPatterns.People.Morning.TimeInBathroomAfterActivity", value, 1);
 
-        // Person 5: Evening
-        public GenericItem Person5EveningActivityTypeAndCompartmentItem { get; set; }
-        public string Person5EveningActivityDuration { get; set; }
-        public string Person5EveningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person5EveningPersonHelpingWithBathItem { get; set; }
-        #endregion
-        #region Person 6
-        // Person 6: Morning
-        public GenericItem Person6MorningActivityTypeAndCompartmentItem { get; set; }
-        public string Person6MorningActivityDuration { get; set; }
-        public string Person6MorningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person6MorningPersonHelpingWithBathItem { get; set; }
-
-        // Person 6: Evening
-        public GenericItem Person6EveningActivityTypeAndCompartmentItem { get; set; }
-        public string Person6EveningActivityDuration { get; set; }
-        public string Person6EveningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person6EveningPersonHelpingWithBathItem { get; set; }
-        #endregion
-        #region Person 7
-        // Person 7: Morning
-        public GenericItem Person7MorningActivityTypeAndCompartmentItem { get; set; }
-        public string Person7MorningActivityDuration { get; set; }
-        public string Person7MorningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person7MorningPersonHelpingWithBathItem { get; set; }
-
-        // Person 7: Evening
-        public GenericItem Person7EveningActivityTypeAndCompartmentItem { get; set; }
-        public string Person7EveningActivityDuration { get; set; }
-        public string Person7EveningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person7EveningPersonHelpingWithBathItem { get; set; }
-        #endregion
-        #region Person 8
-        // Person 8: Morning
-        public GenericItem Person8MorningActivityTypeAndCompartmentItem { get; set; }
-        public string Person8MorningActivityDuration { get; set; }
-        public string Person8MorningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person8MorningPersonHelpingWithBathItem { get; set; }
-
-        // Person 8: Evening
-        public GenericItem Person8EveningActivityTypeAndCompartmentItem { get; set; }
-        public string Person8EveningActivityDuration { get; set; }
-        public string Person8EveningTimeInBathroomAfterActivity { get; set; }
-        public PersonItem Person8EveningPersonHelpingWithBathItem { get; set; }
-        #endregion
-        #region Other
-        // Household activity end times
-        public string ActivityEndTimesMorningHoursBathroom1 { get; set; }
-        /// <summary>
-        /// Each end time is split into an hours string and a minutes string, one pair per bathroom
-        /// for morning and one for evening. The four pairs are validated as separate properties.
-        /// </summary>
-        public string ActivityEndTimesMorningMinutesBathroom1 { get; set; }
-        public string ActivityEndTimesMorningHoursBathroom2 { get; set; }
-        public string ActivityEndTimesMorningMinutesBathroom2 { get; set; }
-        public string ActivityEndTimesEveningHoursBathroom1 { get; set; }
-        public string ActivityEndTimesEveningMinutesBathroom1 { get; set; }
-        public string ActivityEndTimesEveningHoursBathroom2 { get; set; }
-        public string ActivityEndTimesEveningMinutesBathroom2 { get; set; }
-
-        // Shower frequency and uses
-        public string TimeBetweenConsecutiveShowersOrBaths { get; set; }
-        /// <summary>
-        /// Limits are kept as strings like the other numeric entries, so a blank or non-numeric
-        /// entry stays visible to validation instead of being lost in a conversion.
-        /// </summary>
-        public string MaximumBathroomVisits { get; set; }
-        public string MaximumKitchenSinkUses { get; set; }
-
-        // Away from home time 
-        public string AwayFromHomeStartTimeHours { get; set; }
-        /// <summary>
-        /// The away period is held as start and end hour/minute strings, four separate validated
-        /// properties, matching the split used for the bathroom end times.
-        /// </summary>
-        public string AwayFromHomeStartTimeMinutes { get; set; }
-        public string AwayFromHomeEndTimeHours { get; set; }
-        public string AwayFromHomeEndTimeMinutes { get; set; }
+                    if (IsScenarioChangeOrReset)
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person2MorningTimeInBathroomAfterActivity));
+                    }
+                    else
+                    {
+                        NotifyTabPropertiesChanged(
+                            nameof(Person2MorningActivityTypeAndCompartmentItem), nameof(Person2MorningActivityDuration), nameof(Person2MorningTimeInBathroomAfterActivity), nameof(Person2MorningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(Person2EveningActivityTypeAndCompartmentItem), nameof(Person2EveningActivityDuration), nameof(Person2EveningTimeInBathroomAfterActivity), nameof(Person2EveningPersonHelpingWithBathItem));
+                        NotifyTabPropertiesChanged(
+                            nameof(TimeBetweenConsecutiveShowersOrBaths));
+                        NotifyTabPropertiesChanged(
+                            nameof(ActivityStartTimesMorningHoursBathroom1), nameof(ActivityStartTimesMorningMinutesBathroom1), nameof(ActivityStartTimesMorningHoursBathroom2), nameof(ActivityStartTimesMorningMinutesBathroom2));
+                        UpdateActivityEndTimesBasedOnBathroomActivitiesEnabled();
+                    }
+                }
+            }
+        }
+        public bool IsPerson2MorningPersonHelpingWithBathEnabled => IsPerson2Enabled && (Person2MorningActivityTypeAndCompartmentItem?.Value).In("Tub bath - Bathroom #1", "Tub bath - Bathroom #2", "Tub bath - Shower #1", "Tub bath - Shower #2");
+        public bool IsPerson2EveningPersonHelpingWithBathEnabled => IsPerson2Enabled && (Person2EveningActivityTypeAndCompartmentItem?.Value).In("Tub bath - Bathroom #1", "Tub bath - Bathroom #2", "Tub bath - Shower #1", "Tub bath - Shower #2");
+        public List<PersonItem> Person2PersonsHelpingWithBathList { get => _person2PersonsHelpingWithBathList; set { _person2PersonsHelpingWithBathList = value; NotifyTabPropertiesChanged(nameof(Person2PersonsHelpingWithBathList)); } }
         #endregion
         /// <summary>
         /// Each read builds a new array, so a caller that changes the returned array does not
