@@ -37,7 +37,7 @@ namespace Business.Calculators
             return compartment;
         }
 
-        public static int ConvertTimeStringToMinutes(string hourString, string minuteString, string isAmString)
+        public static int ConvertTimeStringToMinutes(string hourString, string minuteString, string isAmString = "True")
         {
             // Parsing uses Convert.ChangeType, so a non-numeric string or an isAm value other than
             // a boolean string throws instead of returning a default.

@@ -407,6 +407,16 @@ namespace Business.Services
             SetCustomSetting(name, value == null ? null : value.ToString(), (int?)index);
         }
 
+        public void SetCustomSetting<T>(string name, T value)
+        {
+            SetCustomSetting(name, value?.ToString(), null);
+        }
+
+        public void SetCustomSetting<T>(string name, T value, int index)
+        {
+            SetCustomSetting(name, value?.ToString(), (int?)index);
+        }
+
         #endregion
 
         /// <summary>
