@@ -657,7 +657,7 @@ namespace Interface.ViewModels
 															{
 																_mainWindowViewModel.ModalDialogManager.CreateOkModalDialog("Scenario Exported for PHAST with Warnings", $"Your scenario and results have been exported to the chosen file. However, the chemical you have modeled was not available for analysis within PHAST version 2.0, though it may have been added to later versions of PHAST. As a result, this export file may not load in the current version of PHAST. To request that this chemical be added to PHAST, please contact the NORLABEX PHAST team at phastteam@agency.example.", null, "OK", false).Show(true);
 															}
-														}, TaskScheduler.FromCurrentSynchronizationContext());
+														});
 													}
 													else
 													{
