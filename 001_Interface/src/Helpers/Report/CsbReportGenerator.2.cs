@@ -31,7 +31,7 @@ namespace Interface.Helpers.Report
     /// the scenario flags are declared outside this class, and GenerateReport reads and assigns
     /// them.
     /// </summary>
-    public class CsbReportGenerator : ReportGeneratorBase
+    public partial class CsbReportGenerator : ReportGeneratorBase
     {
         /// <summary>
         /// The progress callback is only passed on to the base implementation, and nothing in this

@@ -7,10 +7,6 @@ namespace Interface.Helpers.Report
 	public partial class CsbReportGenerator : ReportGeneratorBase
 	{
 		#region Fields
-		/// <summary>
-		/// The t specifier emits one letter of the AM/PM designator; the literal .m. follows it.
-		/// </summary>
-		public const string StandardTimeFormat = "{0:h:mm:ss t}.m.";
 		public const string HoursMinutesTimeFormat = "{0:h:mm t}.m.";
 		#endregion
 

@@ -17,7 +17,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Shape = Microsoft.Office.Interop.Word.Shape;
@@ -79,6 +78,22 @@ namespace Interface.Helpers.Report
         /// Footnote texts taken from note lines, with the marker removed and the text trimmed.
         /// </summary>
         protected List<string> _footnotesText;
+
+        /// <summary>
+        /// Starts a hidden Word with one new document. The report is saved to path when
+        /// FinishReport runs.
+        /// </summary>
+        public ReportBuilderWord(string path, PercentCompleteChanged percentCompleteChanged)
+        {
+            FullPath = path;
+            PercentCompleteChanged = percentCompleteChanged;
+            Actions = new List<Action>();
+            _footnotes = new List<Footnote>();
+            _footnotesText = new List<string>();
+            Application = new Application();
+            Application.Visible = false;
+            Document = Application.Documents.Add();
+        }
 
         /// <summary>
         /// Closes Word again when the builder is collected. After FinishReport the fields still
@@ -525,7 +540,7 @@ namespace Interface.Helpers.Report
             {
                 if (Document != null)
                 {
-                    Document.Close(Missing.Value, Missing.Value, Missing.Value);
+                    Document.Close(WdSaveOptions.wdDoNotSaveChanges, Missing.Value, Missing.Value);
                     Marshal.ReleaseComObject(Document);
                 }
             }
@@ -554,6 +569,26 @@ namespace Interface.Helpers.Report
             GC.WaitForPendingFinalizers();
             GC.Collect();
             GC.WaitForPendingFinalizers();
+        }
+
+        /// <summary>
+        /// Stops a report that is being built: the document is closed without saving and Word
+        /// quits.
+        /// </summary>
+        public override void CleanUp()
+        {
+            CloseApplication();
+        }
+
+        /// <summary>
+        /// A collapsed range at the end of the document, where the next element goes.
+        /// </summary>
+        protected Range EndOfDocRange()
+        {
+            var range = Document.Content;
+            object direction = WdCollapseDirection.wdCollapseEnd;
+            range.Collapse(ref direction);
+            return range;
         }
 
         protected void UpdateProgress()

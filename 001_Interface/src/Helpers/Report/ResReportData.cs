@@ -14,6 +14,7 @@ using Business.Services;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using Activity = BusinessObjects.Activity;
 using System.Linq;
 using BusinessObjects.Model;
 using Business.Calculators;
@@ -179,8 +180,8 @@ namespace Interface.Helpers.Report
 
             // The default parameters must be built before the run parameters so the comparison
             // below has both sides.
-            ResReportService.AssignOverrideSettingsForDefaultParameters(CustomSettingsService, OverrideSettings, ref overrideModelSettings, Index.HasValue);
-            ResReportService.SetModelParameters(CustomSettingsService, overrideModelSettings, ref DefaultParameters, Core.ReportType.Default);
+            ResReportService.AssignOverrideSettingsForDefaultParameters(CustomSettingsService, OverrideSettings, out overrideModelSettings, Index.HasValue);
+            ResReportService.SetModelParameters(CustomSettingsService, overrideModelSettings, out DefaultParameters, Core.ReportType.Default);
 
             // In this case Parameters and DefaultParameters refer to the same object, so the
             // pairwise comparisons below compare the object with itself.
@@ -190,7 +191,7 @@ namespace Interface.Helpers.Report
             }
             else
             {
-                ResReportService.SetModelParameters(CustomSettingsService, OverrideSettings, ref Parameters, this.ReportType);
+                ResReportService.SetModelParameters(CustomSettingsService, OverrideSettings, out Parameters, this.ReportType);
             }
 
             // Must follow both SetModelParameters calls; it fills ParameterIsDefault, which the

@@ -2,7 +2,6 @@
  * Passes the output target unchanged to Builder.OutputReport, adding no logic of its own.
  */
 using Data;
-using Data.Resources;
 
 namespace Interface.Helpers.Report;
 

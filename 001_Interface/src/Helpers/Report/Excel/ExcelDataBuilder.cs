@@ -39,7 +39,7 @@ namespace Interface.Helpers.Report.Excel
                 templateFilePath,
                 UpdateLinks: 0);
 
-			System.Runtime.InteropServices.Marshal.ReleaseComObject(workbooks);
+			Marshal.ReleaseComObject(workbooks);
         }
 
 
@@ -118,10 +118,10 @@ namespace Interface.Helpers.Report.Excel
 
 						// Every Range and the worksheet fetched here are released, because each
 						// held COM reference would keep Excel from exiting after Quit.
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(bottomLeftHandCorner);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(topRightHandCorner);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(dataCells);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(worksheet);
+						Marshal.ReleaseComObject(bottomLeftHandCorner);
+						Marshal.ReleaseComObject(topRightHandCorner);
+						Marshal.ReleaseComObject(dataCells);
+						Marshal.ReleaseComObject(worksheet);
 				}
 
         public void Write1DVectorRow(int numberOfColumns, Object[] vectorToWrite, string sheetName, int startRow, int startColumn)
@@ -139,10 +139,10 @@ namespace Interface.Helpers.Report.Excel
             // Write the data. This is very slow but fast enough when the size of the data is small
             dataCells.Value2 = vectorToWrite;
 
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(bottomLeftHandCorner);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(bottomRightHandCorner);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(dataCells);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(worksheet);
+						Marshal.ReleaseComObject(bottomLeftHandCorner);
+						Marshal.ReleaseComObject(bottomRightHandCorner);
+						Marshal.ReleaseComObject(dataCells);
+						Marshal.ReleaseComObject(worksheet);
 				}
 
 		/// <summary>
@@ -177,8 +177,8 @@ namespace Interface.Helpers.Report.Excel
 				commentRange.Comment.Shape.Width = 200;
 			}
 						
-			System.Runtime.InteropServices.Marshal.ReleaseComObject(commentRange);
-			System.Runtime.InteropServices.Marshal.ReleaseComObject(worksheet);
+			Marshal.ReleaseComObject(commentRange);
+			Marshal.ReleaseComObject(worksheet);
 		}
 
         /// <summary>
@@ -196,8 +196,8 @@ namespace Interface.Helpers.Report.Excel
             // Write the data. This is very slow but fast enough when the size of the data is small
             dataCell.Value2 = dataToWrite;
             
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(dataCell);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(worksheet);
+						Marshal.ReleaseComObject(dataCell);
+						Marshal.ReleaseComObject(worksheet);
 					}
 
         /// <summary>
@@ -252,10 +252,10 @@ namespace Interface.Helpers.Report.Excel
             // Write the data. This is very slow but fast enough when the size of the data is small
             dataCells.Value2 = columnLetters;
 
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(bottomLeftHandCorner);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(bottomRightHandCorner);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(dataCells);
-						System.Runtime.InteropServices.Marshal.ReleaseComObject(worksheet);
+						Marshal.ReleaseComObject(bottomLeftHandCorner);
+						Marshal.ReleaseComObject(bottomRightHandCorner);
+						Marshal.ReleaseComObject(dataCells);
+						Marshal.ReleaseComObject(worksheet);
 				}
       
       

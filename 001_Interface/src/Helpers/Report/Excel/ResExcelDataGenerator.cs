@@ -105,7 +105,7 @@ namespace Interface.Helpers.Report.Excel
 			// Write additional information and definitions
 			_Erow = 1;
 			_Ecol = 1;
-			Builder.WriteCell(text: "Concentration Array Worksheet", sheetKey: "ReadMe", erow: _Erow, ecol: _Ecol);
+			Builder.WriteCell(dataToWrite: "Concentration Array Worksheet", sheetName: "ReadMe", startRow: _Erow, startColumn: _Ecol);
 			// The ReadMe block for this sheet fills rows 1–4 with a title, column letters, headers
 			// and definitions. The later blocks start at rows 7, 13 and 19, so two blank rows
 			// separate each block and none overlap.
@@ -133,23 +133,23 @@ namespace Interface.Helpers.Report.Excel
 			// Write the headers at 1, 1
 			_Erow = 1;
 			_Ecol = 1;
-			Builder.Write1DVectorRow(_ECols, intakeHeaders, sheetKey: "InhalationIntake", erow: _Erow, ecol: _Ecol);
-			Builder.Write1DVectorRowComments(_ECols, intakeHeaderDef, sheetKey: "InhalationIntake", erow: _Erow, ecol: _Ecol);
+			Builder.Write1DVectorRow(_ECols, intakeHeaders, sheetName: "InhalationIntake", startRow: _Erow, startColumn: _Ecol);
+			Builder.Write1DVectorRowComments(_ECols, intakeHeaderDef, sheetName: "InhalationIntake", startRow: _Erow, startColumn: _Ecol);
 
 			// Write the intake array at 2, 1
 			_Erow = 2;
 			_Ecol = 1;
-			Builder.Write2DArray(_Erows, _ECols, intakeArray, sheetKey: "InhalationIntake", erow: _Erow, ecol: _Ecol);
+			Builder.Write2DArray(_Erows, _ECols, intakeArray, sheetName: "InhalationIntake", startRow: _Erow, startColumn: _Ecol);
 
 			// Write additional information and definitions
 			_Erow = 7;
 			_Ecol = 1;
 			// ReadMe rows 7–10 describe the intake sheet, and the letter row is as wide as this
 			// sheet, which varies with the number of dosed groups.
-			Builder.WriteCell(text: "Inhalation Array Worksheet", sheetKey: "ReadMe", erow: _Erow, ecol: _Ecol);
-			Builder.WriteColumnLetters(_ECols, sheetKey: "ReadMe", erow: _Erow + 1, ecol: _Ecol);
-			Builder.Write1DVectorRow(_ECols, intakeHeaders, sheetKey: "ReadMe", erow: _Erow + 2, ecol: _Ecol);
-			Builder.Write1DVectorRow(_ECols, intakeHeaderDef, sheetKey: "ReadMe", erow: _Erow + 3, ecol: _Ecol);
+			Builder.WriteCell(dataToWrite: "Inhalation Array Worksheet", sheetName: "ReadMe", startRow: _Erow, startColumn: _Ecol);
+			Builder.WriteColumnLetters(_ECols, sheetName: "ReadMe", startRow: _Erow + 1, startColumn: _Ecol);
+			Builder.Write1DVectorRow(_ECols, intakeHeaders, sheetName: "ReadMe", startRow: _Erow + 2, startColumn: _Ecol);
+			Builder.Write1DVectorRow(_ECols, intakeHeaderDef, sheetName: "ReadMe", startRow: _Erow + 3, startColumn: _Ecol);
 
 			// Initialize the appliance info array
 			_Erows = Data.Parameters.NumberOfBathrooms == 1 ? 10 : 14;
@@ -168,22 +168,22 @@ namespace Interface.Helpers.Report.Excel
 			// Write the headers at 1, 1
 			_Erow = 1;
 			_Ecol = 1;
-			Builder.Write1DVectorRow(_ECols, applianceInfoHeaders, sheetKey: "ApplianceInfo", erow: _Erow, ecol: _Ecol);
-			Builder.Write1DVectorRowComments(_ECols, applianceInfoHeaderDef, sheetKey: "ApplianceInfo", erow: _Erow, ecol: _Ecol);
+			Builder.Write1DVectorRow(_ECols, applianceInfoHeaders, sheetName: "ApplianceInfo", startRow: _Erow, startColumn: _Ecol);
+			Builder.Write1DVectorRowComments(_ECols, applianceInfoHeaderDef, sheetName: "ApplianceInfo", startRow: _Erow, startColumn: _Ecol);
 
 			// Write the appliance info array at 2, 1
 			_Erow = 2;
 			_Ecol = 1;
-			Builder.Write2DArray(_Erows, _ECols, applianceInfoArray, sheetKey: "ApplianceInfo", erow: _Erow, ecol: _Ecol);
+			Builder.Write2DArray(_Erows, _ECols, applianceInfoArray, sheetName: "ApplianceInfo", startRow: _Erow, startColumn: _Ecol);
 
 			// Write additional information and definitions
 			_Erow = 13;
 			_Ecol = 1;
 			// ReadMe rows 13–16 describe the appliance sheet, whose width depends on NoOfPersons.
-			Builder.WriteCell(text: "Appliance Info Worksheet", sheetKey: "ReadMe", erow: _Erow, ecol: _Ecol);
-			Builder.WriteColumnLetters(_ECols, sheetKey: "ReadMe", erow: _Erow + 1, ecol: _Ecol);
-			Builder.Write1DVectorRow(_ECols, applianceInfoHeaders, sheetKey: "ReadMe", erow: _Erow + 2, ecol: _Ecol);
-			Builder.Write1DVectorRow(_ECols, applianceInfoHeaderDef, sheetKey: "ReadMe", erow: _Erow + 3, ecol: _Ecol);
+			Builder.WriteCell(dataToWrite: "Appliance Info Worksheet", sheetName: "ReadMe", startRow: _Erow, startColumn: _Ecol);
+			Builder.WriteColumnLetters(_ECols, sheetName: "ReadMe", startRow: _Erow + 1, startColumn: _Ecol);
+			Builder.Write1DVectorRow(_ECols, applianceInfoHeaders, sheetName: "ReadMe", startRow: _Erow + 2, startColumn: _Ecol);
+			Builder.Write1DVectorRow(_ECols, applianceInfoHeaderDef, sheetName: "ReadMe", startRow: _Erow + 3, startColumn: _Ecol);
 
 			// Initialize the scenario array
 			_Erows = 17;
@@ -199,14 +199,14 @@ namespace Interface.Helpers.Report.Excel
 			// Write the scenario array at 1, 1
 			_Erow = 1;
 			_Ecol = 1;
-			Builder.Write2DArray(_Erows, _ECols, scenarioArray, sheetKey: "Scenario", erow: _Erow, ecol: _Ecol);
+			Builder.Write2DArray(_Erows, _ECols, scenarioArray, sheetName: "Scenario", startRow: _Erow, startColumn: _Ecol);
 
 			// Write additional information and definitions
 			_Erow = 19;
 			_Ecol = 1;
-			Builder.WriteCell(text: "Scenario Worksheet", sheetKey: "ReadMe", erow: _Erow, ecol: _Ecol);
-			Builder.WriteCell(text: "Site and Scenario Information", sheetKey: "ReadMe", erow: _Erow + 1, ecol: _Ecol);
-			Builder.WriteCell(text: Data.ResScenario.ScenarioDescription, sheetKey: "ReadMe", erow: _Erow + 2, ecol: _Ecol);
+			Builder.WriteCell(dataToWrite: "Scenario Worksheet", sheetName: "ReadMe", startRow: _Erow, startColumn: _Ecol);
+			Builder.WriteCell(dataToWrite: "Site and Scenario Information", sheetName: "ReadMe", startRow: _Erow + 1, startColumn: _Ecol);
+			Builder.WriteCell(dataToWrite: Data.ResScenario.ScenarioDescription, sheetName: "ReadMe", startRow: _Erow + 2, startColumn: _Ecol);
 
 			// Write to file
 
