@@ -224,6 +224,19 @@ namespace Microsoft.Office.Interop.Word
             _story.Insert(_end++, _document.Place(item));
         }
 
+        internal void StartAfterLastBreak()
+        {
+            Fit();
+            for (int i = _end - 2; i >= _start; i--)
+            {
+                if (_story[i] == '\r' || _story[i] == '\n')
+                {
+                    _start = i + 1;
+                    return;
+                }
+            }
+        }
+
         internal Document Document => _document;
         internal StringBuilder Story => _story;
 
@@ -287,12 +300,25 @@ namespace Microsoft.Office.Interop.Word
 
     public class Paragraph
     {
+        private readonly Range _range;
+
         internal Paragraph(Range range)
         {
-            Range = range;
+            _range = range;
         }
 
-        public Range Range { get; }
+        /// <summary>
+        /// As in Word, a paragraph stays the one its end belongs to: once text with a paragraph
+        /// break is put in front of it, its range starts after the last break.
+        /// </summary>
+        public Range Range
+        {
+            get
+            {
+                _range.StartAfterLastBreak();
+                return _range;
+            }
+        }
         public float SpaceBefore { get; set; }
         public float SpaceAfter { get; set; }
         public WdParagraphAlignment Alignment { get; set; }
