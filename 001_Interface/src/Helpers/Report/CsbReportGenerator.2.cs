@@ -28,8 +28,8 @@ namespace Interface.Helpers.Report
 {
     /// <summary>
     /// Declares no fields of its own. Report, Builder, Units, ChartImages, Title, the subtitles and
-    /// the scenario flags are declared outside this class, and GenerateReport reads and assigns
-    /// them.
+    /// the scenario flags are declared in the other parts and in ReportGeneratorBase, and
+    /// GenerateReport reads and assigns them.
     /// </summary>
     public partial class CsbReportGenerator : ReportGeneratorBase
     {
