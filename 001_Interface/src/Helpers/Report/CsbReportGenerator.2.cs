@@ -28,10 +28,10 @@ namespace Interface.Helpers.Report
 {
     /// <summary>
     /// Declares no fields of its own. Report, Builder, Units, ChartImages, Title, the subtitles and
-    /// the scenario flags are declared outside this class, and GenerateReport reads and assigns
-    /// them.
+    /// the scenario flags are declared in the other parts and in ReportGeneratorBase, and
+    /// GenerateReport reads and assigns them.
     /// </summary>
-    public class CsbReportGenerator : ReportGeneratorBase
+    public partial class CsbReportGenerator : ReportGeneratorBase
     {
         /// <summary>
         /// The progress callback is only passed on to the base implementation, and nothing in this
