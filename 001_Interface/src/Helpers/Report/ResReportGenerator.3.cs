@@ -1,0 +1,301 @@
+/*
+ * Builds the residential report in one pass through Builder: the title and subtitles, the site and
+ * model input table and the scenario parameters of each group of up to four reports, then each
+ * report's results and exposure tables, the two charts of the figure report and the activity
+ * pattern figures. A scenario-parameters-only report stops after the parameters, and a preview
+ * shows the results alone. Builder.FinishReport stays the final call.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using Core;
+using static Core.AbbreviationType;
+
+namespace Interface.Helpers.Report
+{
+    public partial class ResReportGenerator : ReportGeneratorBase
+    {
+        /// <summary>
+        /// AllReports, Builder, Units, ChartImages and FigureImages must be set before the call.
+        /// Progress goes to updateUiProgressAction after each report and at the end.
+        /// </summary>
+        public override void GenerateReport(Action<double> updateUiProgressAction = null)
+        {
+            base.GenerateReport(updateUiProgressAction);
+
+            var firstReport = AllReports[0];
+            NumberOfReports = AllReports.Length;
+            // Only the reports made from the default setting sets carry an Index, as ResReportData
+            // passes Index.HasValue on as the default-report flag.
+            IsDefaultReport = firstReport.Index.HasValue;
+            IsScenarioParametersOnlyReport = firstReport.Parameters.ScenarioParametersOnly;
+            IsMostHighlyExposed = firstReport.Parameters.UserSelectionForTargetPerson == "Most highly exposed person";
+            Is1PersonReport = AllReports.All(x => x.Parameters.NoOfPersons == 1);
+            // One concentration column for each unit flag set.
+            NumberOfUnitsRows = (Units.HasFlag(Units.Metric) ? 1 : 0) + (Units.HasFlag(Units.US) ? 1 : 0);
+            CalculationResultsAreRounded = true;
+            ReportHasInhalationResults = firstReport.Parameters.ExposureRoutesAvailable == "Inhalation" || firstReport.Parameters.ExposureRoutesAvailable == "Inhalation and Dermal";
+            ReportHasDermalResults = firstReport.Parameters.ExposureRoutesAvailable == "Dermal" || firstReport.Parameters.ExposureRoutesAvailable == "Inhalation and Dermal";
+
+            var households = AllReports.Select(x => $"{x.Parameters.NoOfPersons}-Person").Distinct().ToArray();
+            Title = $"{Constants.Title} Report";
+            Subtitle1 = IsScenarioParametersOnlyReport
+                ? $"Scenario {firstReport.ResScenario.ScenarioId} Built-in Parameters"
+                : $"{(IsDefaultReport ? "Default" : "Custom")} Residential Scenario{(NumberOfReports > 1 ? "s" : "")}";
+            Subtitle2 = $"{string.Join(" and ", households)} Household{(households.Length > 1 ? "s" : "")}";
+
+            var groups = new[] { FirstFourReports, LastFourReports }.Where(x => x.Length > 0).ToArray();
+
+            if (!IsPreview)
+            {
+                Builder.BuildMainHeader(Title, Subtitle1, Subtitle2, TextType.None, DisplayLocation.Xaml);
+                Builder.BuildTableOfContents(DisplayLocation.Word);
+                Builder.BuildPageBreak(DisplayLocation.Word);
+
+                if (!IsScenarioParametersOnlyReport)
+                {
+                    BuildSiteAndModelInputTable(firstReport);
+                }
+
+                Builder.BuildHeading("Scenario Parameters", TextFontStyle.PrimaryHeading);
+                foreach (var group in groups)
+                {
+                    BuildScenarioParametersTable(group);
+                }
+            }
+
+            if (!IsScenarioParametersOnlyReport)
+            {
+                Builder.BuildHeading("Results", TextFontStyle.PrimaryHeading);
+                var reportNumber = 0;
+                foreach (var group in groups)
+                {
+                    if (NumberOfReports > 1)
+                    {
+                        Builder.BuildHeading($"{group[0].ResScenario.ScenarioType} Scenarios", TextFontStyle.SecondaryHeading);
+                    }
+
+                    foreach (var report in group)
+                    {
+                        reportNumber++;
+                        BuildResults(report, reportNumber);
+                        updateUiProgressAction?.Invoke(0.9 * reportNumber / NumberOfReports);
+                    }
+                }
+
+                if (!IsPreview)
+                {
+                    BuildFigures();
+                }
+            }
+
+            if (!IsPreview && !string.IsNullOrEmpty(firstReport.Notes))
+            {
+                Builder.BuildHeading("Notes", TextFontStyle.PrimaryHeading);
+                Builder.BuildParagraph(firstReport.Notes);
+            }
+
+            GeneratedFilename = FileActions.GetRecommendedResExportFileName(firstReport, IsDefaultReport);
+
+            // Builder.FinishReport must be the final call
+            Builder.FinishReport();
+            updateUiProgressAction?.Invoke(1);
+        }
+
+        private void BuildSiteAndModelInputTable(ResReportData report)
+        {
+            Builder.BuildHeading("Site and Model Input Information", TextFontStyle.PrimaryHeading);
+
+            var table = new ReportBuilderTable { Columns = [new() { Width = 40 }, new() { Width = 50 }], NumberOfHeaderRows = 1 };
+            table.Rows.Add(new() { Cells = [new() { Text = "Information", FontStyle = TextFontStyle.Bold, CellType = CellType.Header }, new() { Text = "Report Setting", FontStyle = TextFontStyle.Bold, CellType = CellType.Header }] });
+            void AddRow(string label, string text, bool isDefault = true, CellType cellType = CellType.Normal) =>
+                table.Rows.Add(new() { Cells = [new() { Text = label, CellType = cellType }, new() { Text = text, CellType = cellType, FontStyle = isDefault ? TextFontStyle.None : TextFontStyle.BoldRed }] });
+
+            AddRow("Site name:", report.SiteName);
+            AddRow("Address:", report.SiteFullAddress);
+            AddRow("Application:", $"Version {ApplicationVersion.DisplayVersion}");
+            AddRow("CASRN:", report.ChemicalCasNumber?.TrimStart('0'));
+            AddRow("Contaminant:", report.ChemicalName);
+            AddRow("Synonym:", report.ChemicalInfo);
+            AddRow("Chemical properties:", report.ParameterIsDefault["AllChemicalProperties"] ? "Default" : "Custom", report.ParameterIsDefault["AllChemicalProperties"]);
+            AddRow("Exposure routes available:", report.Parameters.ExposureRoutesAvailable, report.ParameterIsDefault["ExposureRoute"]);
+            AddRow("Water concentration:", report.ConcentrationInWater);
+            AddRow("Outdoor air concentration:", report.ConcentrationInAir);
+            AddRow("Scenario type:", $"{(report.ParameterIsDefault["ModifiedScenario"] ? string.Empty : "Modified ")}{(IsDefaultReport ? "Default" : "Custom")} Residential Scenario", report.ParameterIsDefault["ModifiedScenario"], CellType.SectionEnd);
+
+            Builder.BuildTable(table, TextType.NoSpaceBefore);
+        }
+
+        /// <summary>
+        /// One column per report of the group; a value that differs from the default scenario is
+        /// shown in bold red.
+        /// </summary>
+        private void BuildScenarioParametersTable(ResReportData[] reports)
+        {
+            var table = new ReportBuilderTable
+            {
+                Columns = [new() { Width = 40 }, .. reports.Select(x => new ReportBuilderColumn { Width = 60 / reports.Length })],
+                NumberOfHeaderRows = 1
+            };
+            table.Rows.Add(new() { Cells = [new() { Text = "Parameter", FontStyle = TextFontStyle.Bold, CellType = CellType.Header }, .. reports.Select(x => new ReportBuilderCell { Text = $"Scenario {x.ResScenario.ScenarioId}", TextAlignment = TextAlignment.Center, FontStyle = TextFontStyle.Bold, CellType = CellType.Header })] });
+
+            void AddRow(string label, Func<ResReportData, string> text, Func<ResReportData, string> key = null) =>
+                table.Rows.Add(new()
+                {
+                    Cells = [new() { Text = label }, .. reports.Select(x => new ReportBuilderCell
+                    {
+                        Text = text(x),
+                        TextAlignment = TextAlignment.Center,
+                        FontStyle = key != null && x.ParameterIsDefault.TryGetValue(key(x), out var isDefault) && !isDefault ? TextFontStyle.BoldRed : TextFontStyle.None
+                    })]
+                });
+            string Value(Dictionary<string, double> values, string key, Func<double, double> convert) => values.TryGetValue(key, out var value) ? convert(value).DisplayFormattedNumber() : "NA";
+            string Times(int[] startTimes, int count) => string.Join(", ", startTimes.Take(count).Select(x => string.Format(StandardTimeFormat, DateTime.Today.AddMinutes(x)).ToLower()));
+
+            AddRow("Scenario", x => x.ResScenario.ScenarioName);
+            AddRow("Number of persons", x => x.Parameters.NoOfPersons.DisplayFormattedNumber());
+            AddRow("Number of bathrooms", x => x.Parameters.NumberOfBathrooms.DisplayFormattedNumber(), x => "NumberOfBathrooms");
+            AddRow("Target person", x => x.Parameters.UserSelectionForTargetPerson, x => "TargetPerson");
+            AddRow("Bathroom fan when bathrooms are occupied", x => x.Parameters.IsFanOn ? "On" : "Off", x => "BathroomFanWhenBathroomsAreOccupied");
+            AddRow("Bathroom door when bathrooms are occupied", x => x.Parameters.IsDoorClosed ? "Closed" : "Open", x => "BathroomDoorWhenBathroomsAreOccupied");
+            foreach (var (key, label) in new[] { ("Vs1", "Shower #1 volume (m³)"), ("Vb1", "Bathroom #1 volume (m³)"), ("Vs2", "Shower #2 volume (m³)"), ("Vb2", "Bathroom #2 volume (m³)"), ("Vmh", "Main house volume (m³)") })
+            {
+                AddRow(label, x => Value(x.Parameters.Volumes, key, v => v / 1000), x => key);
+            }
+            // Residence times are held in minutes; the report shows the air exchange rates.
+            foreach (var (key, label) in new[] { ("Rs1", "Shower #1 air exchange rate (ACH)"), ("Rb1", "Bathroom #1 air exchange rate (ACH)"), ("Rs2", "Shower #2 air exchange rate (ACH)"), ("Rb2", "Bathroom #2 air exchange rate (ACH)"), ("Rh", "Main house air exchange rate (ACH)") })
+            {
+                AddRow(label, x => Value(x.Parameters.ResidenceTimes, key, v => 60 / v), x => key);
+            }
+            foreach (var (key, label) in new[] { ("WFRs1", "Shower #1 flow rate (L/min)"), ("WFRs2", "Shower #2 flow rate (L/min)"), ("WFRbs1", "Bathroom #1 sink flow rate (L/min)"), ("WFRbs2", "Bathroom #2 sink flow rate (L/min)"), ("WFRks", "Kitchen sink flow rate (L/min)"), ("Vbt1", "Bathtub #1 volume (L)"), ("Vbt2", "Bathtub #2 volume (L)"), ("VPFt1", "Toilet #1 volume (L/flush)"), ("VPFt2", "Toilet #2 volume (L/flush)"), ("VPCcw", "Clothes washer volume (L/load)"), ("VPCdw", "Dishwasher volume (L/load)"), ("Vus", "Utility sink volume per person (L)") })
+            {
+                AddRow(label, x => Value(x.Parameters.ApplianceParameters, key, v => v), x => key);
+            }
+            AddRow("Maximum kitchen sink uses per day", x => x.Parameters.MaxKitchenSinkUsesPerDay.DisplayFormattedNumber(), x => "MaxKitchenSinkUsesPerDay");
+            AddRow("Clothes washer start times", x => Times(x.Parameters.ClothesWasherStartTimes, x.Parameters.NumberOfClothesWasherUses));
+            AddRow("Dishwasher start times", x => Times(x.Parameters.DishwasherStartTimes, x.Parameters.NumberOfDishwasherUses));
+
+            foreach (var cell in table.Rows.Last().Cells) cell.CellType = CellType.SectionEnd;
+            Builder.BuildTable(table, TextType.NoSpaceAfter);
+            Builder.BuildNote(M3 | ACH | LPerMin_WaterUsed | L | LPerFlush | LPerLoad | NA);
+        }
+
+        /// <summary>
+        /// The report's heading and target person, its results table by exposure group and its
+        /// exposure table by location.
+        /// </summary>
+        private void BuildResults(ResReportData report, int reportNumber)
+        {
+            Builder.BuildHeading($"Report {reportNumber}: Scenario {report.ResScenario.ScenarioId}, {report.ResScenario.ScenarioName}, bathroom fan {(report.Parameters.IsFanOn ? "on" : "off")}", TextFontStyle.TertiaryHeading);
+            Builder.BuildParagraph($"The target person is person {report.Parameters.TargetPersonID}{(IsMostHighlyExposed ? ", the most highly exposed person in the household" : string.Empty)}. {report.Parameters.TargetPersonMainActivitiesText}");
+
+            var unitHeaders = new List<string>();
+            if (Units.HasFlag(Units.Metric)) unitHeaders.Add("µg/m³");
+            if (Units.HasFlag(Units.US)) unitHeaders.Add("ppb");
+            string Result(double? value, bool isAvailable) => !isAvailable ? "NC" : value.HasValue ? value.DisplayFormattedNumber() : "—";
+
+            Builder.BuildHeading($"Table {reportNumber}a. Daily exposure concentrations and doses of the target person by exposure group", TextFontStyle.Bold, TextType.LogoImage);
+            var table = new ReportBuilderTable
+            {
+                Columns = [new() { Width = 25 }, .. unitHeaders.Select(x => new ReportBuilderColumn { Width = 15 }), new() { Width = 15 }, new() { Width = 15 }, new() { Width = 15 }],
+                NumberOfHeaderRows = 1
+            };
+            table.Rows.Add(new()
+            {
+                Cells = [.. new[] { "Exposure Group" }
+                    .Concat(unitHeaders.Select(x => $"Daily Exposure Concentration{Environment.NewLine}({x})"))
+                    .Concat(new[] { "Inhalation Dose", "Dermal Dose", "Inhalation and Dermal Dose" }.Select(x => $"{x}{Environment.NewLine}(µg/kg/day)"))
+                    .Select(x => new ReportBuilderCell { Text = x, TextAlignment = TextAlignment.Center, FontStyle = TextFontStyle.Bold, CellType = CellType.Header })]
+            });
+            foreach (var result in report.ResultTable)
+            {
+                var cells = new List<ReportBuilderCell> { new() { Text = result.AgeGroupName } };
+                if (Units.HasFlag(Units.Metric)) cells.Add(new() { Text = Result(result.AvgInhalationConcentration, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
+                if (Units.HasFlag(Units.US)) cells.Add(new() { Text = Result(result.AvgInhalationConcentrationPpb, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
+                cells.Add(new() { Text = Result(result.AvgInhalationDose, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
+                cells.Add(new() { Text = Result(result.AvgDermalDose, ReportHasDermalResults), TextAlignment = TextAlignment.Center });
+                cells.Add(new() { Text = Result(result.AvgInhalationDermalPlusDose, ReportHasInhalationResults && ReportHasDermalResults), TextAlignment = TextAlignment.Center });
+                table.Rows.Add(new() { Cells = [.. cells] });
+            }
+            foreach (var cell in table.Rows.Last().Cells) cell.CellType = CellType.SectionEnd;
+            Builder.BuildTable(table, TextType.NoSpaceAfter);
+            Builder.BuildNote((Units.HasFlag(Units.Metric) ? UgPerM3 : 0) | (Units.HasFlag(Units.US) ? Ppb : 0) | UgPerKgPerDay | (!ReportHasInhalationResults || !ReportHasDermalResults ? NC : 0));
+            if (report.Parameters.NoOfPersons == 1)
+            {
+                Builder.BuildParagraph($"{(Is1PersonReport ? "This scenario is" : "This report is")} a one-person household scenario. Because children do not typically live alone, results are not available for child exposure groups.");
+            }
+
+            Builder.BuildHeading($"Table {reportNumber}b. Time-weighted average exposure concentrations of the target person by location", TextFontStyle.Bold, TextType.LogoImage);
+            table = new ReportBuilderTable
+            {
+                Columns = [new() { Width = 40 }, new() { Width = 15 }, .. unitHeaders.Select(x => new ReportBuilderColumn { Width = 15 }), new() { Width = 15 }],
+                NumberOfHeaderRows = 1
+            };
+            table.Rows.Add(new()
+            {
+                Cells = [.. new[] { "Location", $"Exposure Time{Environment.NewLine}(min/day)" }
+                    .Concat(unitHeaders.Select(x => $"Average Exposure Concentration{Environment.NewLine}({x})"))
+                    .Concat([$"Percent of Daily Exposure{Environment.NewLine}(%)"])
+                    .Select(x => new ReportBuilderCell { Text = x, TextAlignment = TextAlignment.Center, FontStyle = TextFontStyle.Bold, CellType = CellType.Header })]
+            });
+            foreach (var exposure in report.ResultTableExposure)
+            {
+                var cells = new List<ReportBuilderCell> { new() { Text = exposure.LocationName }, new() { Text = exposure.ExposureTime.DisplayFormattedNumber(), TextAlignment = TextAlignment.Center } };
+                if (Units.HasFlag(Units.Metric)) cells.Add(new() { Text = Result(exposure.AvgExposure, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
+                if (Units.HasFlag(Units.US)) cells.Add(new() { Text = Result(exposure.AvgExposurePpb, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
+                cells.Add(new() { Text = Result(exposure.Percent, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
+                table.Rows.Add(new() { Cells = [.. cells] });
+            }
+            foreach (var cell in table.Rows.Last().Cells) cell.CellType = CellType.SectionEnd;
+            Builder.BuildTable(table, TextType.NoSpaceAfter);
+            Builder.BuildNote(MinPerDay | (Units.HasFlag(Units.Metric) ? UgPerM3 : 0) | (Units.HasFlag(Units.US) ? Ppb : 0) | Percent | (!ReportHasInhalationResults ? NC : 0));
+        }
+
+        /// <summary>
+        /// Figures 1 and 2 are the charts of the report the settings screen drew them from (the
+        /// last RME report of a default run, the only report of a custom one), looked up under the
+        /// key it stored them with; figure 3 is the activity pattern, drawn whole on screen and in
+        /// its two halves, "3.1" and "3.2", in the Word report.
+        /// </summary>
+        private void BuildFigures()
+        {
+            var reportIndex = IsDefaultReport ? GlobalSettings.DefaultReportRmeSettings.Length - 1 : 0;
+            var data = AllReports[Math.Min(reportIndex, NumberOfReports - 1)];
+            var figures = new List<Tuple<string, string, string[]>>();
+
+            foreach (var chartType in new[] { ChartType.Figure1, ChartType.Figure2 })
+            {
+                var settingIndex = reportIndex * 2 + (int)chartType - 1;
+                var reportImage = new ReportImage
+                {
+                    ScenarioId = data.CustomSettingsService.GetCustomSetting<int>("ResScenario.ScenarioId", settingIndex, data.OverrideSettings),
+                    IsFanOn = data.CustomSettingsService.GetCustomSetting<bool>("ResScenario.IsFanOn", settingIndex, data.OverrideSettings),
+                    ImageNumber = (int)chartType
+                };
+                if (ReportHasInhalationResults && ChartImages != null && ChartImages.TryGetValue(reportImage, out var chartImage))
+                {
+                    figures.Add(Tuple.Create(chartImage, chartType == ChartType.Figure1
+                        ? $"Figure 1. Air concentrations in each location of the house, scenario {reportImage.ScenarioId}, bathroom fan {(reportImage.IsFanOn ? "on" : "off")}"
+                        : $"Figure 2. Air concentrations breathed by the target person in each location, scenario {reportImage.ScenarioId}, bathroom fan {(reportImage.IsFanOn ? "on" : "off")}", new string[0]));
+                }
+            }
+
+            if (FigureImages != null && FigureImages.TryGetValue("3", out var figureImage))
+            {
+                figures.Add(Tuple.Create(figureImage, "Figure 3. Activity patterns of the household members over the day",
+                    new[] { "3.1", "3.2" }.Where(FigureImages.ContainsKey).Select(x => FigureImages[x]).ToArray()));
+            }
+
+            if (figures.Count == 0) return;
+
+            Builder.BuildPageBreak(DisplayLocation.Word);
+            Builder.BuildHeading("Figures", TextFontStyle.PrimaryHeading);
+            foreach (var figure in figures)
+            {
+                Builder.BuildHeading(figure.Item2, TextFontStyle.Bold);
+                Builder.BuildImage(figure.Item1, figure.Item2.Split('.')[0], figure.Item2, figure.Item3);
+            }
+        }
+    }
+}
