@@ -173,11 +173,13 @@ INSERT INTO "FractionalReleases" ("FractionalReleaseId", "ChemicalName", "CASNum
 
 -- ---------------------------------------------------------------------------------------------
 -- Residential house: shower stall 2 m3 inside a 10 m3 bathroom, a 492 m3 house (the handbook's
--- mean residential volume) at 0.45 air changes per hour.
+-- mean residential volume) at 0.45 air changes per hour. The bathroom's air flow (8 m3 x 5/h)
+-- exceeds the shower's (2 m3 x 12/h), as the house tab requires, so air flows from the bathroom
+-- to the house when its door is open.
 -- ---------------------------------------------------------------------------------------------
 
 INSERT INTO "ResHouseDetails" ("HouseDetailId", "VolumeShower", "VolumeBathroom", "VolumeHouse", "AirExchangeRateShower", "AirExchangeRateBathroom", "AirExchangeRateHouse", "CreatedDate") VALUES
-(1, 2, 10, 492, 12, 2.5, 0.45, '2024-01-01 00:00:00');
+(1, 2, 10, 492, 12, 5, 0.45, '2024-01-01 00:00:00');
 
 -- Appliances for central tendency (CTE) and reasonable maximum (RME) exposure: flow rates in
 -- L/min, volumes in L per use (utility sink in L per person per day), durations in minutes,
