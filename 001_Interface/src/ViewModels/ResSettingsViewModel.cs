@@ -1053,7 +1053,7 @@ namespace Interface.ViewModels
                                         {
                                             Index = index,
                                             OverrideSettings = new Dictionary<string, string>(GlobalSettings.DefaultReportRmeSettings[index]),
-                                            ReportType = ReportType.Resident
+                                            ReportType = ReportType.ResDefault
                                         }.Initialize();
 
                                         // Increment the number of reports generated
@@ -1083,7 +1083,7 @@ namespace Interface.ViewModels
                                         {
                                             Index = GlobalSettings.DefaultReportRmeSettings.Count() + index,
                                             OverrideSettings = new Dictionary<string, string>(GlobalSettings.DefaultReportCteSettings[index]),
-                                            ReportType = ReportType.Resident
+                                            ReportType = ReportType.ResDefault
                                         }.Initialize();
 
                                         // Increment the number of reports generated

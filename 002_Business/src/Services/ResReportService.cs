@@ -251,9 +251,9 @@ namespace Business.Services
 				parameters.ApplianceParameters.Add("VPFt1", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.BathroomCompartmentParameters.ToiletVolumePerFlush", 0, overrideSettings) : resApplianceDetails.VolToiletFlush));  // L/use 
 				parameters.ApplianceParameters.Add("EF1", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.ExhaustFanParameters.ExhaustFanFlowRate", 0, overrideSettings) : resApplianceDetails.FanExhaustRate));  // L/s 
 				parameters.ApplianceParameters.Add("Dbs1", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.BathroomCompartmentParameters.BathroomSinkDurationPerUse", 0, overrideSettings) : resApplianceDetails.DurationBathsink));  // min/use 
-				// Non-Simulation reports always run with the exhaust fan off, whatever the fan
-				// flow rate entries hold.
-				parameters.IsFanOn = isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<bool>("ResScenario.IsFanOn", overrideSettings) : false;
+				// Non-Simulation reports run with the exhaust fan off unless their override settings
+				// name the fan, as those of the default reports do.
+				parameters.IsFanOn = isScenarioOrSimulationReport || overrideSettings?.ContainsKey("ResScenario.IsFanOn") == true ? customSettingsService.GetCustomSetting<bool>("ResScenario.IsFanOn", overrideSettings) : false;
 
 				if (parameters.NumberOfBathrooms == 2)
 				{

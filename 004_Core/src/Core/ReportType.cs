@@ -24,12 +24,12 @@ namespace Core
         EmpiricalOutputWithMeasuredData,
         Report = EmpiricalOutputWithMeasuredData,
 
+        /// <summary>
+        /// The airflows of the user's facility: its settings, with no usage patterns, no default
+        /// comparison and no simulation.
+        /// </summary>
         ResidentialOutputWithMeasuredData,
-
-        /// <summary>The airflows of the user's facility.</summary>
-        Airflows,
-
-        /// <summary>A chemical's parameters only, with no simulation.</summary>
-        ChemicalAddition
+        Airflows = ResidentialOutputWithMeasuredData,
+        ChemicalAddition = ResidentialOutputWithMeasuredData
     }
 }

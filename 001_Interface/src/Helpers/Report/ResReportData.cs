@@ -179,8 +179,8 @@ namespace Interface.Helpers.Report
 
             // The default parameters must be built before the run parameters so the comparison
             // below has both sides.
-            ResReportService.AssignOverrideSettingsForDefaultParameters(CustomSettingsService, OverrideSettings, ref overrideModelSettings, Index.HasValue);
-            ResReportService.SetModelParameters(CustomSettingsService, overrideModelSettings, ref DefaultParameters, Core.ReportType.Default);
+            ResReportService.AssignOverrideSettingsForDefaultParameters(CustomSettingsService, OverrideSettings, out overrideModelSettings, Index.HasValue);
+            ResReportService.SetModelParameters(CustomSettingsService, overrideModelSettings, out DefaultParameters, Core.ReportType.Default);
 
             // In this case Parameters and DefaultParameters refer to the same object, so the
             // pairwise comparisons below compare the object with itself.
@@ -190,7 +190,7 @@ namespace Interface.Helpers.Report
             }
             else
             {
-                ResReportService.SetModelParameters(CustomSettingsService, OverrideSettings, ref Parameters, this.ReportType);
+                ResReportService.SetModelParameters(CustomSettingsService, OverrideSettings, out Parameters, this.ReportType);
             }
 
             // Must follow both SetModelParameters calls; it fills ParameterIsDefault, which the
