@@ -28,6 +28,7 @@ using Interface.Helpers.Report.Excel;
 using Interface.Views;
 using ModalDialog;
 using ModalDialog.Dialogs;
+using Resources;
 using Resources.Helpers;
 
 namespace Interface.ViewModels
@@ -257,9 +258,9 @@ namespace Interface.ViewModels
 
 								foreach (CsbReportData report in GlobalSettings.CurrentReports)
 								{
-									// The CSB name is also built from the ResSimulation.IsCustom
-									// setting of the report.
-									var recommendedFilename = FileActions.GetRecommendedCsbExportFileName(report, !report.CustomSettingsService.GetCustomSetting<bool>("ResSimulation.IsCustom"));
+									// The CSB name marks whether the report's facility has a
+									// communal shower.
+									var recommendedFilename = FileActions.GetRecommendedCsbExportFileName(report, !report.CustomSettingsService.GetCustomSetting<bool>("CsbSimulation.IsFacilityTypeBathroomOnly"));
 									var filename = Files.GetUniqueFilenameInPath(Files.GetTemporaryDirectory(), recommendedFilename, "xlsx", true);
 									var areUnitsPpb = !ServiceManager.Instance.SharedCustomSettingsService.GetCustomSetting<bool>("Contaminant.AreUnitsPpb");
 									var generator = new CsbExcelDataGenerator()
@@ -660,7 +661,8 @@ namespace Interface.ViewModels
 													}
 													else
 													{
-														_mainWindowViewModel.ModalDialogManager.CreateOkModalDialog("Scenario Exported for PHAST", "Your scenario and results have been exported to the chosen file. You can now upload that file to PHAST.", null, "OK", false).Show(true);
+														progressDialog1.Close();
+														_mainWindowViewModel.ModalDialogManager.CreateOkModalDialog("Unable to Export Scenario for PHAST", "Please try again.", null, "OK", false).Show(true);
 													}
 												}));
 											}

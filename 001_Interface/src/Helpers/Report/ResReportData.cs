@@ -14,6 +14,7 @@ using Business.Services;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using Activity = BusinessObjects.Activity;
 using System.Linq;
 using BusinessObjects.Model;
 using Business.Calculators;
