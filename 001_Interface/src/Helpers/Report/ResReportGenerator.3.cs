@@ -109,8 +109,9 @@ namespace Interface.Helpers.Report
 
             var table = new ReportBuilderTable { Columns = [new() { Width = 40 }, new() { Width = 50 }], NumberOfHeaderRows = 1 };
             table.Rows.Add(new() { Cells = [new() { Text = "Information", FontStyle = TextFontStyle.Bold, CellType = CellType.Header }, new() { Text = "Report Setting", FontStyle = TextFontStyle.Bold, CellType = CellType.Header }] });
+            // The builders read every cell's text, so a setting left empty goes in as empty text.
             void AddRow(string label, string text, bool isDefault = true, CellType cellType = CellType.Normal) =>
-                table.Rows.Add(new() { Cells = [new() { Text = label, CellType = cellType }, new() { Text = text, CellType = cellType, FontStyle = isDefault ? TextFontStyle.None : TextFontStyle.BoldRed }] });
+                table.Rows.Add(new() { Cells = [new() { Text = label, CellType = cellType }, new() { Text = text ?? string.Empty, CellType = cellType, FontStyle = isDefault ? TextFontStyle.None : TextFontStyle.BoldRed }] });
 
             AddRow("Site name:", report.SiteName);
             AddRow("Address:", report.SiteFullAddress);
@@ -145,7 +146,7 @@ namespace Interface.Helpers.Report
                 {
                     Cells = [new() { Text = label }, .. reports.Select(x => new ReportBuilderCell
                     {
-                        Text = text(x),
+                        Text = text(x) ?? string.Empty,
                         TextAlignment = TextAlignment.Center,
                         FontStyle = key != null && x.ParameterIsDefault.TryGetValue(key(x), out var isDefault) && !isDefault ? TextFontStyle.BoldRed : TextFontStyle.None
                     })]
