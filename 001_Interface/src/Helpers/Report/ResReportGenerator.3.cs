@@ -16,6 +16,8 @@ namespace Interface.Helpers.Report
 {
     public partial class ResReportGenerator : ReportGeneratorBase
     {
+        private const string OnePersonHouseholdText = "This is a one-person household scenario. Because children do not typically live alone, results are not available for child exposure groups.";
+
         /// <summary>
         /// AllReports, Builder, Units, ChartImages and FigureImages must be set before the call.
         /// Progress goes to updateUiProgressAction after each report and at the end.
@@ -68,6 +70,11 @@ namespace Interface.Helpers.Report
             if (!IsScenarioParametersOnlyReport)
             {
                 Builder.BuildHeading("Results", TextFontStyle.PrimaryHeading);
+                if (Is1PersonReport)
+                {
+                    Builder.BuildParagraph(OnePersonHouseholdText);
+                }
+
                 var reportNumber = 0;
                 foreach (var group in groups)
                 {
@@ -98,7 +105,7 @@ namespace Interface.Helpers.Report
 
             GeneratedFilename = FileActions.GetRecommendedResExportFileName(firstReport, IsDefaultReport);
 
-            // Builder.FinishReport must be the final call
+            // FinishReport is the builder's last call.
             Builder.FinishReport();
             updateUiProgressAction?.Invoke(1);
         }
@@ -139,7 +146,7 @@ namespace Interface.Helpers.Report
                 Columns = [new() { Width = 40 }, .. reports.Select(x => new ReportBuilderColumn { Width = 60 / reports.Length })],
                 NumberOfHeaderRows = 1
             };
-            table.Rows.Add(new() { Cells = [new() { Text = "Parameter", FontStyle = TextFontStyle.Bold, CellType = CellType.Header }, .. reports.Select(x => new ReportBuilderCell { Text = $"Scenario {x.ResScenario.ScenarioId}", TextAlignment = TextAlignment.Center, FontStyle = TextFontStyle.Bold, CellType = CellType.Header })] });
+            table.Rows.Add(new() { Cells = [new() { Text = "Parameter", FontStyle = TextFontStyle.Bold, CellType = CellType.Header }, .. reports.Select(x => new ReportBuilderCell { Text = $"Report {Array.IndexOf(AllReports, x) + 1}", TextAlignment = TextAlignment.Center, FontStyle = TextFontStyle.Bold, CellType = CellType.Header })] });
 
             void AddRow(string label, Func<ResReportData, string> text, Func<ResReportData, string> key = null) =>
                 table.Rows.Add(new()
@@ -154,7 +161,7 @@ namespace Interface.Helpers.Report
             string Value(Dictionary<string, double> values, string key, Func<double, double> convert) => values.TryGetValue(key, out var value) ? convert(value).DisplayFormattedNumber() : "NA";
             string Times(int[] startTimes, int count) => string.Join(", ", startTimes.Take(count).Select(x => string.Format(StandardTimeFormat, DateTime.Today.AddMinutes(x)).ToLower()));
 
-            AddRow("Scenario", x => x.ResScenario.ScenarioName);
+            AddRow("Scenario", x => $"{x.ResScenario.ScenarioId}. {x.ResScenario.ScenarioName}");
             AddRow("Number of persons", x => x.Parameters.NoOfPersons.DisplayFormattedNumber());
             AddRow("Number of bathrooms", x => x.Parameters.NumberOfBathrooms.DisplayFormattedNumber(), x => "NumberOfBathrooms");
             AddRow("Target person", x => x.Parameters.UserSelectionForTargetPerson, x => "TargetPerson");
@@ -194,6 +201,9 @@ namespace Interface.Helpers.Report
             var unitHeaders = new List<string>();
             if (Units.HasFlag(Units.Metric)) unitHeaders.Add("µg/m³");
             if (Units.HasFlag(Units.US)) unitHeaders.Add("ppb");
+            // ResReportData clears the dermal doses when the chemical's dermal coefficients fail
+            // its check.
+            var hasDermalResults = ReportHasDermalResults && !report.Flags.HasFlag(ReportDataFlags.FewerThan5PointsInSimulatedConcentrationInWaterDuringShowerEvents);
             string Result(double? value, bool isAvailable) => !isAvailable ? "NC" : value.HasValue ? value.DisplayFormattedNumber() : "—";
 
             Builder.BuildHeading($"Table {reportNumber}a. Daily exposure concentrations and doses of the target person by exposure group", TextFontStyle.Bold, TextType.LogoImage);
@@ -215,16 +225,16 @@ namespace Interface.Helpers.Report
                 if (Units.HasFlag(Units.Metric)) cells.Add(new() { Text = Result(result.AvgInhalationConcentration, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
                 if (Units.HasFlag(Units.US)) cells.Add(new() { Text = Result(result.AvgInhalationConcentrationPpb, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
                 cells.Add(new() { Text = Result(result.AvgInhalationDose, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
-                cells.Add(new() { Text = Result(result.AvgDermalDose, ReportHasDermalResults), TextAlignment = TextAlignment.Center });
-                cells.Add(new() { Text = Result(result.AvgInhalationDermalPlusDose, ReportHasInhalationResults && ReportHasDermalResults), TextAlignment = TextAlignment.Center });
+                cells.Add(new() { Text = Result(result.AvgDermalDose, hasDermalResults), TextAlignment = TextAlignment.Center });
+                cells.Add(new() { Text = Result(result.AvgInhalationDermalPlusDose, ReportHasInhalationResults && hasDermalResults), TextAlignment = TextAlignment.Center });
                 table.Rows.Add(new() { Cells = [.. cells] });
             }
             foreach (var cell in table.Rows.Last().Cells) cell.CellType = CellType.SectionEnd;
             Builder.BuildTable(table, TextType.NoSpaceAfter);
-            Builder.BuildNote((Units.HasFlag(Units.Metric) ? UgPerM3 : 0) | (Units.HasFlag(Units.US) ? Ppb : 0) | UgPerKgPerDay | (!ReportHasInhalationResults || !ReportHasDermalResults ? NC : 0));
-            if (report.Parameters.NoOfPersons == 1)
+            Builder.BuildNote((Units.HasFlag(Units.Metric) ? UgPerM3 : 0) | (Units.HasFlag(Units.US) ? Ppb : 0) | UgPerKgPerDay | (!ReportHasInhalationResults || !hasDermalResults ? NC : 0));
+            if (!Is1PersonReport && report.Parameters.NoOfPersons == 1)
             {
-                Builder.BuildParagraph($"{(Is1PersonReport ? "This scenario is" : "This report is")} a one-person household scenario. Because children do not typically live alone, results are not available for child exposure groups.");
+                Builder.BuildParagraph(OnePersonHouseholdText);
             }
 
             Builder.BuildHeading($"Table {reportNumber}b. Time-weighted average exposure concentrations of the target person by location", TextFontStyle.Bold, TextType.LogoImage);
@@ -242,7 +252,7 @@ namespace Interface.Helpers.Report
             });
             foreach (var exposure in report.ResultTableExposure)
             {
-                var cells = new List<ReportBuilderCell> { new() { Text = exposure.LocationName }, new() { Text = exposure.ExposureTime.DisplayFormattedNumber(), TextAlignment = TextAlignment.Center } };
+                var cells = new List<ReportBuilderCell> { new() { Text = exposure.LocationName }, new() { Text = ((int)exposure.ExposureTime).DisplayFormattedNumber(), TextAlignment = TextAlignment.Center } };
                 if (Units.HasFlag(Units.Metric)) cells.Add(new() { Text = Result(exposure.AvgExposure, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
                 if (Units.HasFlag(Units.US)) cells.Add(new() { Text = Result(exposure.AvgExposurePpb, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
                 cells.Add(new() { Text = Result(exposure.Percent, ReportHasInhalationResults), TextAlignment = TextAlignment.Center });
