@@ -32,13 +32,13 @@ namespace Interface.Helpers.Report
             // passes Index.HasValue on as the default-report flag.
             IsDefaultReport = firstReport.Index.HasValue;
             IsScenarioParametersOnlyReport = firstReport.Parameters.ScenarioParametersOnly;
-            IsMostHighlyExposed = firstReport.Parameters.UserSelectionForTargetPerson == "Most highly exposed person";
+            IsMostHighlyExposed = firstReport.Parameters.UserSelectionForTargetPerson == Constants.MostHighlyExposedTargetPerson;
             Is1PersonReport = AllReports.All(x => x.Parameters.NoOfPersons == 1);
             // One concentration column for each unit flag set.
             NumberOfUnitsRows = (Units.HasFlag(Units.Metric) ? 1 : 0) + (Units.HasFlag(Units.US) ? 1 : 0);
             CalculationResultsAreRounded = true;
-            ReportHasInhalationResults = firstReport.Parameters.ExposureRoutesAvailable == "Inhalation" || firstReport.Parameters.ExposureRoutesAvailable == "Inhalation and Dermal";
-            ReportHasDermalResults = firstReport.Parameters.ExposureRoutesAvailable == "Dermal" || firstReport.Parameters.ExposureRoutesAvailable == "Inhalation and Dermal";
+            ReportHasInhalationResults = firstReport.Parameters.ExposureRoutesAvailable == Constants.ExposureRouteInhalation || firstReport.Parameters.ExposureRoutesAvailable == Constants.ExposureRouteInhalationAndDermal;
+            ReportHasDermalResults = firstReport.Parameters.ExposureRoutesAvailable == Constants.ExposureRouteDermal || firstReport.Parameters.ExposureRoutesAvailable == Constants.ExposureRouteInhalationAndDermal;
 
             var households = AllReports.Select(x => $"{x.Parameters.NoOfPersons}-Person").Distinct().ToArray();
             Title = $"{Constants.Title} Report";
