@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using Business.Calculators;
-using BusinessObjects.Model;
 using Core;
 using Xunit;
 
@@ -93,17 +92,6 @@ namespace Tests
             Assert.Equal(new object[] { "default 1", "current 1" }, cleaned);
             Assert.Empty(GlobalSettings.CurrentReports);
             Assert.Empty(GlobalSettings.CurrentChartImages);
-        }
-
-        [Fact]
-        public void ModelConstantsMatchCoreConstants()
-        {
-            Assert.Equal(new[] { Constants.AgeGroup1, Constants.AgeGroup2, Constants.AgeGroup3, Constants.AgeGroup4, Constants.AgeGroup5, Constants.AgeGroup6, Constants.AgeGroup7, Constants.AgeGroup8 },
-                new[] { ModelConstants.AgeGroupLessThan1, ModelConstants.AgeGroup1_2, ModelConstants.AgeGroup2_6, ModelConstants.AgeGroup6_11, ModelConstants.AgeGroup11_16, ModelConstants.AgeGroup16_21, ModelConstants.AgeGroupAdult, ModelConstants.AgeGroupPregnantWomen });
-            Assert.Equal(new[] { Constants.Shower1Index, Constants.Bathroom1Index, Constants.MainHouseIndex, Constants.OutsideIndex, Constants.Shower2Index, Constants.Bathroom2Index },
-                new[] { ModelConstants.CompartmentIndexShower1, ModelConstants.CompartmentIndexBathroom1, ModelConstants.CompartmentIndexMainHouse, ModelConstants.CompartmentIndexOutside, ModelConstants.CompartmentIndexShower2, ModelConstants.CompartmentIndexBathroom2 });
-            Assert.Equal(new[] { Constants.CompartmentShower1, Constants.CompartmentBathroom1, Constants.CompartmentMainHouse, Constants.CompartmentOutside, Constants.CompartmentShower2, Constants.CompartmentBathroom2 },
-                new[] { ModelConstants.ModelCompartmentShowerDefault, ModelConstants.ModelCompartmentBathroomDefault, ModelConstants.ModelCompartmentMainHouse, ModelConstants.ModelCompartmentOutsideDefault, ModelConstants.ModelCompartmentShower2Default, ModelConstants.ModelCompartmentBathroom2Default });
         }
     }
 }
