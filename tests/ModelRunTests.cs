@@ -2,8 +2,6 @@ using Business.Services;
 using BusinessObjects;
 using Core;
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using Xunit;
 
@@ -16,19 +14,16 @@ namespace Tests
     [Collection(WorkingDatabaseCollection.Name)]
     public class ModelRunTests
     {
-        private const string Chloroform = "67-66-3";
-
         [Fact]
         public void DefaultResidentialReportsGiveInhalationDosesThatRiseWithTheWaterConcentration()
         {
             using (new WorkingDatabase())
             {
-                var settings = ServiceManager.Instance.SharedCustomSettingsService;
-                SetChemical(settings, 10);
-                var fanOff = RunResidentialReport(GlobalSettings.DefaultReportRmeSettings[0], ReportType.ResDefault, 0);
-                var fanOn = RunResidentialReport(GlobalSettings.DefaultReportRmeSettings[1], ReportType.ResDefault, 1);
-                SetChemical(settings, 20);
-                var doubled = RunResidentialReport(GlobalSettings.DefaultReportRmeSettings[0], ReportType.ResDefault, 0);
+                ResidentialRun.SetChloroformInWater(10);
+                ResidentialRun.Run(GlobalSettings.DefaultReportRmeSettings[0], ReportType.ResDefault, true, out var fanOff);
+                ResidentialRun.Run(GlobalSettings.DefaultReportRmeSettings[1], ReportType.ResDefault, true, out var fanOn);
+                ResidentialRun.SetChloroformInWater(20);
+                ResidentialRun.Run(GlobalSettings.DefaultReportRmeSettings[0], ReportType.ResDefault, true, out var doubled);
 
                 var adult = fanOff.Single(x => x.AgeGroupName == Constants.AgeGroup7);
                 Assert.All(fanOff.Where(x => x.AvgInhalationDose != null), x => Assert.True(x.AvgInhalationDose > 0));
@@ -45,10 +40,10 @@ namespace Tests
             {
                 var settings = ServiceManager.Instance.SharedCustomSettingsService;
                 settings.SetResCustomSettingsForTestFunctions(26);
-                SetChemical(settings, 10);
-                var table = RunResidentialReport(null, ReportType.Resident, null);
-                SetChemical(settings, 20);
-                var doubled = RunResidentialReport(null, ReportType.Resident, null);
+                ResidentialRun.SetChloroformInWater(10);
+                ResidentialRun.Run(null, ReportType.Resident, false, out var table);
+                ResidentialRun.SetChloroformInWater(20);
+                ResidentialRun.Run(null, ReportType.Resident, false, out var doubled);
 
                 var doses = table.Where(x => x.AvgInhalationDose != null).ToList();
                 Assert.NotEmpty(doses);
@@ -64,12 +59,12 @@ namespace Tests
             {
                 var settings = ServiceManager.Instance.SharedCustomSettingsService;
                 settings.SetResCustomSettingsForTestFunctions(26);
-                SetChemical(settings, 10);
+                ResidentialRun.SetChloroformInWater(10);
                 // The evening baths and their helpers must be over by 12:10 PM.
                 settings.SetCustomSetting("ActivityPatterns.ActivityEndTimes.Evening.Hours", "12", 0);
                 settings.SetCustomSetting("ActivityPatterns.ActivityEndTimes.Evening.Minutes", "10", 0);
 
-                var exception = Assert.Throws<ArgumentException>(() => RunResidentialReport(null, ReportType.Resident, null));
+                var exception = Assert.Throws<ArgumentException>(() => ResidentialRun.Run(null, ReportType.Resident, false, out _));
                 Assert.Contains("720", exception.Message);
             }
         }
@@ -82,7 +77,7 @@ namespace Tests
                 var settings = ServiceManager.Instance.SharedCustomSettingsService;
                 settings.SetCustomSetting("CsbScenario.ScenarioId", 1);
                 settings.SetCustomSetting("HouseholdScenarios.NumberOfPersons", 100);
-                SetChemical(settings, 10);
+                ResidentialRun.SetChloroformInWater(10);
                 settings.SetCustomSetting("Contaminant.ConcentrationInMainBuildingInUgL", 0.0);
                 settings.SetCustomSetting("CsbSimulation.NumberOfMonteCarloIterations", 20);
 
@@ -109,26 +104,6 @@ namespace Tests
                 }
                 Assert.All(parameters.MonteCarloResultTables["RME_PersonsWhoShower"].Values, x => Assert.True(x.AvgInhalationDose > 0));
             }
-        }
-
-        private static void SetChemical(CustomSettingsService settings, double concentrationInWater)
-        {
-            settings.SetCustomSetting("Contaminant.CasNumber", Chloroform);
-            settings.SetCustomSetting("Contaminant.ExposureRoutesAvailable", "Inhalation and Dermal");
-            settings.SetCustomSetting("Contaminant.ConcentrationInWaterInUgL", concentrationInWater);
-            settings.SetCustomSetting("Contaminant.ConcentrationInAirInUgL", 0.0);
-        }
-
-        private static ObservableCollection<ResultTable> RunResidentialReport(Dictionary<string, string> overrideSettings, ReportType reportType, int? index)
-        {
-            var settings = ServiceManager.Instance.SharedCustomSettingsService;
-            var service = new ResReportService();
-            overrideSettings = overrideSettings == null ? null : new Dictionary<string, string>(overrideSettings);
-
-            service.AssignOverrideSettingsForDefaultParameters(settings, overrideSettings, out var defaultOverrides, index.HasValue);
-            service.SetModelParameters(settings, defaultOverrides, out var defaultParameters, ReportType.Default);
-            service.SetModelParameters(settings, overrideSettings, out var parameters, reportType);
-            return service.GenerateResultTable(parameters);
         }
     }
 }

@@ -18,15 +18,14 @@ namespace Tests
     [Collection(WorkingDatabaseCollection.Name)]
     public class ReportTests
     {
-        private const string Chloroform = "67-66-3";
-
         [Fact]
         public void ResidentialReportTablesAgreeWithTheDailyExposure()
         {
             using (new WorkingDatabase())
             {
                 // The family of four of the default report, run as ResReportData runs it.
-                var parameters = RunDefaultReport(GlobalSettings.DefaultReportRmeSettings[2], 2, out var table);
+                ResidentialRun.SetChloroformInWater(10);
+                var parameters = ResidentialRun.Run(GlobalSettings.DefaultReportRmeSettings[2], ReportType.ResDefault, true, out var table);
                 var calculations = parameters.Calculations;
 
                 // The exposure table's four locations cover the whole day, and their time-weighted
@@ -58,7 +57,8 @@ namespace Tests
         {
             using (new WorkingDatabase())
             {
-                RunDefaultReport(GlobalSettings.DefaultReportRmeSettings[0], 0, out var table);
+                ResidentialRun.SetChloroformInWater(10);
+                ResidentialRun.Run(GlobalSettings.DefaultReportRmeSettings[0], ReportType.ResDefault, true, out var table);
 
                 var child = table.Single(x => x.AgeGroupName == Constants.AgeGroup2);
                 Assert.Null(child.AvgInhalationConcentration);
@@ -111,9 +111,9 @@ namespace Tests
                 var export = new Export
                 {
                     AgeGroups = exportService.GetAgeGroups().Where(x => x.AgeGroupId <= 8).ToList(),
-                    Chemical = exportService.GetChemical(Chloroform),
-                    ChemicalSynonyms = exportService.GetChemicalSynonyms(Chloroform),
-                    HenrysLawConstant = exportService.GetHenrysLawConstant(Chloroform),
+                    Chemical = exportService.GetChemical(ResidentialRun.Chloroform),
+                    ChemicalSynonyms = exportService.GetChemicalSynonyms(ResidentialRun.Chloroform),
+                    HenrysLawConstant = exportService.GetHenrysLawConstant(ResidentialRun.Chloroform),
                     HouseDetail = exportService.GetHouseDetail(),
                     ResScenarios = new List<BusinessObjects.Model.ResScenario> { exportService.GetResScenario(21), exportService.GetResScenario(26) }
                 };
@@ -122,34 +122,13 @@ namespace Tests
                 Assert.Null(exportService.GetChemical("0-00-0"));
 
                 var json = JObject.Parse(export.ToJson());
-                Assert.Equal(Chloroform, (string)json["Chemical"]["CASNumber"]);
+                Assert.Equal(ResidentialRun.Chloroform, (string)json["Chemical"]["CASNumber"]);
                 Assert.Equal(new[] { 21, 26 }, json["ResScenarios"].Select(x => (int)x["ScenarioId"]));
                 Assert.Equal(Enumerable.Range(1, 8), json["AgeGroups"].Select(x => (int)x["AgeGroupId"]).OrderBy(x => x));
                 Assert.NotEmpty(json["ChemicalSynonyms"]);
                 Assert.True((double)json["HenrysLawConstant"]["HLC"] > 0);
                 Assert.Equal(export.HouseDetail.VolumeHouse, (double)json["HouseDetail"]["VolumeHouse"]);
             }
-        }
-
-        /// <summary>
-        /// A default report with chloroform in the water, as ResReportData runs it: the comparison
-        /// parameters first, then the report's own.
-        /// </summary>
-        private static ModelParameters RunDefaultReport(Dictionary<string, string> defaultSettings, int index, out System.Collections.ObjectModel.ObservableCollection<ResultTable> table)
-        {
-            var settings = ServiceManager.Instance.SharedCustomSettingsService;
-            settings.SetCustomSetting("Contaminant.CasNumber", Chloroform);
-            settings.SetCustomSetting("Contaminant.ExposureRoutesAvailable", "Inhalation and Dermal");
-            settings.SetCustomSetting("Contaminant.ConcentrationInWaterInUgL", 10.0);
-            settings.SetCustomSetting("Contaminant.ConcentrationInAirInUgL", 0.0);
-
-            var overrideSettings = new Dictionary<string, string>(defaultSettings);
-            var service = new ResReportService();
-            service.AssignOverrideSettingsForDefaultParameters(settings, overrideSettings, out var defaultOverrides, true);
-            service.SetModelParameters(settings, defaultOverrides, out _, ReportType.Default);
-            service.SetModelParameters(settings, overrideSettings, out var parameters, ReportType.ResDefault);
-            table = service.GenerateResultTable(parameters);
-            return parameters;
         }
     }
 }

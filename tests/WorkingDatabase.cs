@@ -1,8 +1,11 @@
 using Business.Services;
+using BusinessObjects;
 using Core;
 using Core.Utilities;
 using Data;
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using Xunit;
 
@@ -44,6 +47,37 @@ namespace Tests
 
             GlobalSettings.TemporaryDatabaseFilename = null;
             File.Delete(Filename);
+        }
+    }
+
+    /// <summary>
+    /// A residential run on the working copy, called as ResReportData calls it: the comparison
+    /// parameters first, then the run's own parameters, then the result table.
+    /// </summary>
+    public static class ResidentialRun
+    {
+        public const string Chloroform = "67-66-3";
+
+        public static void SetChloroformInWater(double concentrationInWater)
+        {
+            var settings = ServiceManager.Instance.SharedCustomSettingsService;
+            settings.SetCustomSetting("Contaminant.CasNumber", Chloroform);
+            settings.SetCustomSetting("Contaminant.ExposureRoutesAvailable", "Inhalation and Dermal");
+            settings.SetCustomSetting("Contaminant.ConcentrationInWaterInUgL", concentrationInWater);
+            settings.SetCustomSetting("Contaminant.ConcentrationInAirInUgL", 0.0);
+        }
+
+        public static ModelParameters Run(Dictionary<string, string> overrideSettings, ReportType reportType, bool isDefaultReport, out ObservableCollection<ResultTable> table)
+        {
+            var settings = ServiceManager.Instance.SharedCustomSettingsService;
+            var service = new ResReportService();
+            overrideSettings = overrideSettings == null ? null : new Dictionary<string, string>(overrideSettings);
+
+            service.AssignOverrideSettingsForDefaultParameters(settings, overrideSettings, out var defaultOverrides, isDefaultReport);
+            service.SetModelParameters(settings, defaultOverrides, out _, ReportType.Default);
+            service.SetModelParameters(settings, overrideSettings, out var parameters, reportType);
+            table = service.GenerateResultTable(parameters);
+            return parameters;
         }
     }
 
