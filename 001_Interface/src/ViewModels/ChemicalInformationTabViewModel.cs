@@ -135,7 +135,7 @@ namespace Interface.ViewModels
 		}
 
 		/// <summary>
-		/// Handed to the base class as a delegate. The three ResetAll calls run first and the
+		/// Handed to the base class as a delegate. The four ResetAll calls run first and the
 		/// chemical service is recreated afterwards, so the reloaded ChemicalList comes from a
 		/// service built after the reset. Fields are then set through their setters, so each
 		/// rewrites its setting, reruns its µg/L conversion and raises its notifications.
@@ -149,6 +149,7 @@ namespace Interface.ViewModels
 					_chemicalService.ResetAll();
 					new FractionalReleaseService(false).ResetAll();
 					new DermalCoefficientService(false).ResetAll();
+					new HenrysLawConstantService(false).ResetAll();
 					
 					// Called here and after saving, each time just before ChemicalList is rebuilt.
 					ChemQueryProvider.Reset();

@@ -77,8 +77,8 @@ namespace Business.Services
         /// </summary>
         public bool CheckChemicalInhalationParameters(string casNumber)
         {
-            return DbContext.FractionalReleases.Any(c => (c.CustomCASNumber == null || c.CustomCASNumber == "" ? c.CASNumber : c.CustomCASNumber) == casNumber)
-                && DbContext.HenrysLawConstants.Any(c => (c.CustomCASNumber == null || c.CustomCASNumber == "" ? c.CASNumber : c.CustomCASNumber) == casNumber);
+            return new FractionalReleaseService(false).GetFractionalReleaseByCasNumber(casNumber) != null
+                && new HenrysLawConstantService(false).GetHenrysLawConstantByCasNumber(casNumber) != null;
         }
 
         /// <summary>
@@ -86,13 +86,12 @@ namespace Business.Services
         /// </summary>
         public bool CheckChemicalDermalCoefficients(string casNumber)
         {
-            return DbContext.DermalCoefficients.Any(c => (c.CustomCASNumber == null || c.CustomCASNumber == "" ? c.CASNumber : c.CustomCASNumber) == casNumber
-                && (c.Kp != null || c.CustomKp != null));
+            var dermalCoefficient = new DermalCoefficientService(false).GetDermalCoefficientByCasNumber(casNumber);
+            return dermalCoefficient != null && (dermalCoefficient.Kp != null || dermalCoefficient.CustomKp != null);
         }
 
         /// <summary>
-        /// Non-custom chemicals lose their overrides and chemicals the user added are deleted; the
-        /// Henry's law constants are reset the same way.
+        /// Non-custom chemicals lose their overrides and chemicals the user added are deleted.
         /// </summary>
         public void ResetAll()
         {
@@ -111,8 +110,6 @@ namespace Business.Services
             DbContext.Chemicals.RemoveRange(DbContext.Chemicals.Where(c => c.IsCustom).ToList());
 
             DbContext.SaveChanges();
-
-            new HenrysLawConstantService(false).ResetAll();
         }
     }
 }
