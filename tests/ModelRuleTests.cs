@@ -48,6 +48,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ExhaustFanFlowEnteredInLitresPerSecondReachesTheModelInLitresPerMinute()
+        {
+            using (new WorkingDatabase())
+            {
+                var settings = ServiceManager.Instance.SharedCustomSettingsService;
+                settings.SetResCustomSettingsForTestFunctions(21);
+                ResidentialRun.SetChloroformInWater(10);
+                settings.SetCustomSetting("ApplicanceParameters.ExhaustFanParameters.ExhaustFanFlowRate", 30.0, 0);
+                var service = new ResReportService();
+
+                service.SetModelParameters(settings, null, out var custom, ReportType.Resident);
+                service.SetModelParameters(settings, new Dictionary<string, string> { { "ResScenario.ScenarioId", "21" } }, out var stored, ReportType.ScenarioOptions);
+
+                Assert.Equal(1800, custom.ApplianceParameters["EF1"]);
+                Assert.Equal(24 * 60, stored.ApplianceParameters["EF1"]);
+            }
+        }
+
+        [Fact]
         public void CommunalReportTypesReadTheirOwnInputs()
         {
             using (new WorkingDatabase())

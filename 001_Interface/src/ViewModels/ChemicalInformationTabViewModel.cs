@@ -135,7 +135,7 @@ namespace Interface.ViewModels
 		}
 
 		/// <summary>
-		/// Handed to the base class as a delegate. The four ResetAll calls run first and the
+		/// Handed to the base class as a delegate. The three ResetAll calls run first and the
 		/// chemical service is recreated afterwards, so the reloaded ChemicalList comes from a
 		/// service built after the reset. Fields are then set through their setters, so each
 		/// rewrites its setting, reruns its µg/L conversion and raises its notifications.
@@ -149,7 +149,6 @@ namespace Interface.ViewModels
 					_chemicalService.ResetAll();
 					new FractionalReleaseService(false).ResetAll();
 					new DermalCoefficientService(false).ResetAll();
-					new HenrysLawConstantService(false).ResetAll();
 					
 					// Called here and after saving, each time just before ChemicalList is rebuilt.
 					ChemQueryProvider.Reset();
@@ -1748,7 +1747,7 @@ namespace Interface.ViewModels
 		}
 
 		/// <summary>
-		/// Set only from validation. A change raises its own and the exposure-route
+		/// Set only from validation. A change raises the missing-parameter and exposure-route
 		/// notifications, so the route text and brush refresh.
 		/// </summary>
 		public bool AreInhalationParametersAvailable
@@ -1759,7 +1758,7 @@ namespace Interface.ViewModels
 				if (value != _areInhalationParametersAvailable)
 				{
 					_areInhalationParametersAvailable = value;
-					NotifyTabPropertiesChanged(new string[] { "AreInhalationParametersAvailable" });
+					NotifyTabPropertiesChanged(new string[] { "AreInhalationParametersMissing" });
 					NotifyTabPropertiesChanged(new string[] { "ExposureRoutesAvailable", "ExposureRoutesWarningBrush" });
 				}
 			}
@@ -1773,7 +1772,7 @@ namespace Interface.ViewModels
 				if (value != _areDermalCoefficientsAvailable)
 				{
 					_areDermalCoefficientsAvailable = value;
-					NotifyTabPropertiesChanged(new string[] { "AreDermalCoefficientsAvailable" });
+					NotifyTabPropertiesChanged(new string[] { "AreDermalCoefficientsMissing" });
 					NotifyTabPropertiesChanged(new string[] { "ExposureRoutesAvailable", "ExposureRoutesWarningBrush" });
 				}
 			}

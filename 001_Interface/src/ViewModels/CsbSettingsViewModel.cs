@@ -519,6 +519,7 @@ namespace Interface.ViewModels
 			NotifyPropertyChanged(nameof(FacilityInformationIconType));
 			NotifyPropertyChanged(nameof(ApplianceParametersIconType));
 			NotifyPropertyChanged(nameof(ActivityPatternsIconType));
+			NotifyPropertyChanged("IsSaveAvailable");
 			NotifyPropertyChanged(nameof(DoesCurrentTabResetButtonResetAll));
 			NotifyPropertyChanged(nameof(DoesCurrentTabResetButtonClearAll));
 			// IsResetButtonEnabled and the two reset-mode flags are read from CurrentTabViewModel,

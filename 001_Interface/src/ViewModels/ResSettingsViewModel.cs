@@ -565,6 +565,7 @@ namespace Interface.ViewModels
             NotifyPropertyChanged(nameof(HouseInformationIconType));
             NotifyPropertyChanged(nameof(ApplianceParametersIconType));
             NotifyPropertyChanged(nameof(ActivityPatternsIconType));
+            NotifyPropertyChanged("IsSaveAvailable");
             // The reset-button properties are read from whichever tab is current, so a tab change
             // or a tab edit can change the reset label and whether the button is enabled.
             NotifyPropertyChanged(nameof(DoesCurrentTabResetButtonResetAll));

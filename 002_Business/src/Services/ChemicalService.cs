@@ -91,7 +91,8 @@ namespace Business.Services
         }
 
         /// <summary>
-        /// Non-custom chemicals lose their overrides and chemicals the user added are deleted.
+        /// Non-custom chemicals lose their overrides, chemicals the user added are deleted and the
+        /// Henry's law constants are reset with them.
         /// </summary>
         public void ResetAll()
         {
@@ -110,6 +111,8 @@ namespace Business.Services
             DbContext.Chemicals.RemoveRange(DbContext.Chemicals.Where(c => c.IsCustom).ToList());
 
             DbContext.SaveChanges();
+
+            new HenrysLawConstantService(false).ResetAll();
         }
     }
 }

@@ -249,7 +249,7 @@ namespace Business.Services
 				parameters.ApplianceParameters.Add("WFRs1", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.ShowerCompartmentParameters.ShowerFlowRate", 0, overrideSettings) : resApplianceDetails.FlowRateShower));  // L/min
 				parameters.ApplianceParameters.Add("WFRbs1", isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.BathroomCompartmentParameters.BathroomSinkFlowRate", 0, overrideSettings) : resApplianceDetails.FlowRateBathsink);  // L/min 
 				parameters.ApplianceParameters.Add("VPFt1", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.BathroomCompartmentParameters.ToiletVolumePerFlush", 0, overrideSettings) : resApplianceDetails.VolToiletFlush));  // L/use 
-				parameters.ApplianceParameters.Add("EF1", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.ExhaustFanParameters.ExhaustFanFlowRate", 0, overrideSettings) : resApplianceDetails.FanExhaustRate));  // L/s 
+				parameters.ApplianceParameters.Add("EF1", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.ExhaustFanParameters.ExhaustFanFlowRate", 0, overrideSettings) : resApplianceDetails.FanExhaustRate) * 60);  // entered in L/s, used in L/min
 				parameters.ApplianceParameters.Add("Dbs1", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.BathroomCompartmentParameters.BathroomSinkDurationPerUse", 0, overrideSettings) : resApplianceDetails.DurationBathsink));  // min/use 
 				// Non-Simulation reports run with the exhaust fan off unless their override settings
 				// name the fan, as those of the default reports do.
@@ -260,7 +260,7 @@ namespace Business.Services
 					parameters.ApplianceParameters.Add("WFRs2", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.ShowerCompartmentParameters.ShowerFlowRate", 1, overrideSettings) : resApplianceDetails.FlowRateShower));  // L/min
 					parameters.ApplianceParameters.Add("WFRbs2", isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.BathroomCompartmentParameters.BathroomSinkFlowRate", 1, overrideSettings) : resApplianceDetails.FlowRateBathsink);  // L/min 
 					parameters.ApplianceParameters.Add("VPFt2", isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.BathroomCompartmentParameters.ToiletVolumePerFlush", 1, overrideSettings) : resApplianceDetails.VolToiletFlush);  // L/use 
-					parameters.ApplianceParameters.Add("EF2", isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.ExhaustFanParameters.ExhaustFanFlowRate", 1, overrideSettings) : resApplianceDetails.FanExhaustRate);  // L/s 
+					parameters.ApplianceParameters.Add("EF2", (isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.ExhaustFanParameters.ExhaustFanFlowRate", 1, overrideSettings) : resApplianceDetails.FanExhaustRate) * 60);  // entered in L/s, used in L/min
 					parameters.ApplianceParameters.Add("Dbs2", isScenarioOrSimulationReport ? customSettingsService.GetCustomSetting<double>("ApplicanceParameters.BathroomCompartmentParameters.BathroomSinkDurationPerUse", 1, overrideSettings) : resApplianceDetails.DurationBathsink);  // min/use 
 				}
 
