@@ -1,14 +1,18 @@
 /*
- * Builds the residential report in one pass through Builder: the title and subtitles, the site and
- * model input table and the scenario parameters of each group of up to four reports, then each
- * report's results and exposure tables, the two charts of the figure report and the activity
- * pattern figures. A scenario-parameters-only report stops after the parameters, and a preview
- * shows the results alone. Builder.FinishReport stays the final call.
+ * Builds the residential report in one pass through Builder: the title, subtitles and statement,
+ * the site and model input table, the chemical properties, the scenario parameters of each group
+ * of up to four reports and each report's activities, then each report's results and exposure
+ * tables, the two charts of the figure report and the activity pattern figures. A
+ * scenario-parameters-only report stops after the parameters and activities, and a preview shows
+ * the results alone. Builder.FinishReport stays the final call.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
+using Business.Calculators;
+using BusinessObjects.Model;
 using Core;
 using static Core.AbbreviationType;
 
@@ -17,6 +21,16 @@ namespace Interface.Helpers.Report
     public partial class ResReportGenerator : ReportGeneratorBase
     {
         private const string OnePersonHouseholdText = "This is a one-person household scenario. Because children do not typically live alone, results are not available for child exposure groups.";
+
+        /// <summary>
+        /// The names of the model's compartment and appliance codes, without their bathroom number.
+        /// </summary>
+        private static readonly Dictionary<string, string> PlaceNames = new()
+        {
+            ["SHOWER"] = "Shower", ["BATHROOM"] = "Bathroom", ["MAINHOUSE"] = "Main house", ["OUTSIDE"] = "Away from house",
+            ["BATHTUB"] = "Bathtub", ["TOILET"] = "Toilet", ["BATHSINK"] = "Bathroom sink", ["KITCHENSINK"] = "Kitchen sink",
+            ["CLOTHESWASHER"] = "Clothes washer", ["DISHWASHER"] = "Dishwasher"
+        };
 
         /// <summary>
         /// AllReports, Builder, Units, ChartImages and FigureImages must be set before the call.
@@ -53,11 +67,14 @@ namespace Interface.Helpers.Report
             {
                 Builder.BuildMainHeader(Title, Subtitle1, Subtitle2, TextType.None, DisplayLocation.Xaml);
                 Builder.BuildTableOfContents(DisplayLocation.Word);
+                // The statement follows the title, where the communal report places its box.
+                Builder.BuildBox(new ReportBuilderBox { Text = Constants.Statement, WidthPercent = 50, HeightForWordOnly = 60 });
                 Builder.BuildPageBreak(DisplayLocation.Word);
 
                 if (!IsScenarioParametersOnlyReport)
                 {
                     BuildSiteAndModelInputTable(firstReport);
+                    BuildChemicalPropertiesTable(firstReport);
                 }
 
                 Builder.BuildHeading("Scenario Parameters", TextFontStyle.PrimaryHeading);
@@ -65,6 +82,7 @@ namespace Interface.Helpers.Report
                 {
                     BuildScenarioParametersTable(group);
                 }
+                BuildActivityTables();
             }
 
             if (!IsScenarioParametersOnlyReport)
@@ -97,7 +115,8 @@ namespace Interface.Helpers.Report
                 }
             }
 
-            if (!IsPreview && !string.IsNullOrEmpty(firstReport.Notes))
+            // Notes that hold only white space get no heading.
+            if (!IsPreview && !string.IsNullOrWhiteSpace(firstReport.Notes))
             {
                 Builder.BuildHeading("Notes", TextFontStyle.PrimaryHeading);
                 Builder.BuildParagraph(firstReport.Notes);
@@ -136,6 +155,50 @@ namespace Interface.Helpers.Report
         }
 
         /// <summary>
+        /// The chemical's properties as the run used them, laid out as the communal report's table:
+        /// the conversion factor, then the inhalation and dermal parameters of the routes the
+        /// report has. A value that differs from the stored one is shown in bold red.
+        /// </summary>
+        private void BuildChemicalPropertiesTable(ResReportData report)
+        {
+            Builder.BuildHeading("Chemical Properties", TextFontStyle.PrimaryHeading);
+
+            var parameters = report.Parameters;
+            var table = new ReportBuilderTable { Columns = [new() { Width = 60 }, new() { Width = 30 }], NumberOfHeaderRows = 1 };
+            table.Rows.Add(new() { Cells = [new() { Text = "Parameter", FontStyle = TextFontStyle.Bold, CellType = CellType.Header }, new() { Text = "Value", FontStyle = TextFontStyle.Bold, CellType = CellType.Header }] });
+            void AddRow(string label, string text, string key, CellType cellType = CellType.Normal) =>
+                table.Rows.Add(new() { Cells = [new() { Text = label, CellType = cellType }, new() { Text = text ?? string.Empty, CellType = cellType, FontStyle = report.ParameterIsDefault[key] ? TextFontStyle.None : TextFontStyle.BoldRed }] });
+            void AddSubheader(string label) =>
+                table.Rows.Add(new() { Cells = [new() { Text = label, FontStyle = TextFontStyle.Bold, CellType = CellType.Subheader }, new() { CellType = CellType.Subheader }] });
+
+            AddRow("µg/m³ to ppb conversion factor", $"1 µg/m³ = {UnitConversions.ConvertUGM3ToPpb(1, parameters.MolecularWeight).ToDecimalStringOrScientificNotation(3)} ppb", "MolecularWeight", CellType.SectionEnd);
+            if (ReportHasInhalationResults)
+            {
+                AddSubheader("Inhalation Parameters");
+                foreach (var (key, label) in new[] { ("Fs", "Shower f value"), ("Fbt", "Bathtub f value"), ("Fbs", "Bathroom sink f value"), ("Ft", "Toilet f value"), ("Fks", "Kitchen sink f value"), ("Fdw", "Dishwasher f value"), ("Fcw", "Clothes washer f value") })
+                {
+                    AddRow(label, parameters.FractionalReleases[key].ToString(), key);
+                }
+                AddRow("Henry's law constant", parameters.HenrysLawConstant.ToString(), "HLC", CellType.SectionEnd);
+            }
+            if (ReportHasDermalResults)
+            {
+                AddSubheader("Dermal Parameters");
+                AddRow("Chemical type", parameters.DermalParameters.ChemicalType, "ChemicalType");
+                AddRow("Molecular weight (MW)", $"{parameters.MolecularWeight} g/mol", "MolecularWeight");
+                AddRow("Dermal permeability coefficient (K[subscript]p[subscript])", $"{parameters.DermalParameters.PermeabilityCoeff} cm/hr", "DermalPermeabilityCoefficient");
+                AddRow("Fraction absorbed through skin (FA)", parameters.DermalParameters.FractionAbsorbed.ToString(), "FractionAbsorbed");
+                AddRow("Fraction absorbed in gastrointestinal tract (ABS[subscript]GI[subscript])", parameters.DermalParameters.FractionAbsorbedInGastrointestinalTract.ToString(), "FractionAbsorbedInGITract");
+                AddRow("Permeability coefficient ratio (B)", parameters.DermalParameters.CoeffRatioB.DisplayFormattedNumber(), "CoeffRatioB");
+                AddRow("Lag time per event (τ[subscript]event[subscript])", $"{parameters.DermalParameters.TauEvent.DisplayFormattedNumber()} hr/event", "TauEvent");
+                AddRow("Time to reach steady state (t*)", $"{parameters.DermalParameters.TStar.DisplayFormattedNumber()} hr", "TStar", CellType.SectionEnd);
+            }
+
+            Builder.BuildTable(table, TextType.NoSpaceAfter);
+            Builder.BuildNote((ReportHasDermalResults ? CmPerHr | GPerMol | Hr | HrPerEvent : 0) | UgPerM3 | Ppb);
+        }
+
+        /// <summary>
         /// One column per report of the group; a value that differs from the default scenario is
         /// shown in bold red.
         /// </summary>
@@ -159,15 +222,23 @@ namespace Interface.Helpers.Report
                     })]
                 });
             string Value(Dictionary<string, double> values, string key, Func<double, double> convert) => values.TryGetValue(key, out var value) ? convert(value).DisplayFormattedNumber() : "NA";
-            string Times(int[] startTimes, int count) => string.Join(", ", startTimes.Take(count).Select(x => string.Format(StandardTimeFormat, DateTime.Today.AddMinutes(x)).ToLower()));
+            string Times(int[] startTimes, int count) => string.Join(", ", startTimes.Take(count).Select(Time));
 
             AddRow("Scenario", x => $"{x.ResScenario.ScenarioId}. {x.ResScenario.ScenarioName}");
+            AddRow("Scenario description", x => x.ResScenario.ScenarioDescription);
             AddRow("Number of persons", x => x.Parameters.NoOfPersons.DisplayFormattedNumber());
             AddRow("Number of bathrooms", x => x.Parameters.NumberOfBathrooms.DisplayFormattedNumber(), x => "NumberOfBathrooms");
             AddRow("Target person", x => x.Parameters.UserSelectionForTargetPerson, x => "TargetPerson");
             AddRow("Bathroom fan when bathrooms are occupied", x => x.Parameters.IsFanOn ? "On" : "Off", x => "BathroomFanWhenBathroomsAreOccupied");
             AddRow("Bathroom door when bathrooms are occupied", x => x.Parameters.IsDoorClosed ? "Closed" : "Open", x => "BathroomDoorWhenBathroomsAreOccupied");
-            foreach (var (key, label) in new[] { ("Vs1", "Shower #1 volume (m³)"), ("Vb1", "Bathroom #1 volume (m³)"), ("Vs2", "Shower #2 volume (m³)"), ("Vb2", "Bathroom #2 volume (m³)"), ("Vmh", "Main house volume (m³)") })
+            AddRow("Bathtub #1 location", x => Place(x.Parameters.BathTub1Location), x => "BathTub1Location");
+            AddRow("Bathtub #2 location", x => Place(x.Parameters.BathTub2Location), x => "BathTub2Location");
+            AddRow("Exhaust fan #1 location", x => Place(x.Parameters.ExhaustFan1Location), x => "ExhaustFan1Location");
+            AddRow("Exhaust fan #2 location", x => Place(x.Parameters.ExhaustFan2Location), x => "ExhaustFan2Location");
+            AddRow("Clothes washer location", x => Place(x.Parameters.ClothesWasherLocation), x => "ClothesWasherLocation");
+            // The volumes entered on the house tab; the model's Vb and Vmh leave out the
+            // compartments inside them.
+            foreach (var (key, label) in new[] { ("Vs1", "Shower #1 volume (m³)"), ("Vtb1", "Bathroom #1 volume (m³)"), ("Vs2", "Shower #2 volume (m³)"), ("Vtb2", "Bathroom #2 volume (m³)"), ("Vth", "Main house volume (m³)") })
             {
                 AddRow(label, x => Value(x.Parameters.Volumes, key, v => v / 1000), x => key);
             }
@@ -176,9 +247,15 @@ namespace Interface.Helpers.Report
             {
                 AddRow(label, x => Value(x.Parameters.ResidenceTimes, key, v => 60 / v), x => key);
             }
-            foreach (var (key, label) in new[] { ("WFRs1", "Shower #1 flow rate (L/min)"), ("WFRs2", "Shower #2 flow rate (L/min)"), ("WFRbs1", "Bathroom #1 sink flow rate (L/min)"), ("WFRbs2", "Bathroom #2 sink flow rate (L/min)"), ("WFRks", "Kitchen sink flow rate (L/min)"), ("Vbt1", "Bathtub #1 volume (L)"), ("Vbt2", "Bathtub #2 volume (L)"), ("VPFt1", "Toilet #1 volume (L/flush)"), ("VPFt2", "Toilet #2 volume (L/flush)"), ("VPCcw", "Clothes washer volume (L/load)"), ("VPCdw", "Dishwasher volume (L/load)"), ("Vus", "Utility sink volume per person (L)") })
+            foreach (var (key, label) in new[] { ("WFRs1", "Shower #1 flow rate (L/min)"), ("WFRs2", "Shower #2 flow rate (L/min)"), ("WFRbs1", "Bathroom #1 sink flow rate (L/min)"), ("WFRbs2", "Bathroom #2 sink flow rate (L/min)"), ("WFRks", "Kitchen sink flow rate (L/min)"), ("Vbt1", "Bathtub #1 volume (L)"), ("Vbt2", "Bathtub #2 volume (L)"), ("VPFt1", "Toilet #1 volume (L/flush)"), ("VPFt2", "Toilet #2 volume (L/flush)"), ("VPCcw", "Clothes washer volume (L/load)"), ("VPCdw", "Dishwasher volume (L/load)"), ("Vus", "Utility sink volume per person (L)"),
+                ("Dbs1", "Bathroom #1 sink duration per use (min)"), ("Dbs2", "Bathroom #2 sink duration per use (min)"), ("Dks", "Kitchen sink duration per use (min)"), ("Dcw", "Clothes washer cycle duration (min)"), ("Ddw", "Dishwasher cycle duration (min)") })
             {
                 AddRow(label, x => Value(x.Parameters.ApplianceParameters, key, v => v), x => key);
+            }
+            // The model holds the fans' flows in L/min; they are entered and shown in L/s.
+            foreach (var (key, label) in new[] { ("EF1", "Exhaust fan #1 flow rate (L/s)"), ("EF2", "Exhaust fan #2 flow rate (L/s)") })
+            {
+                AddRow(label, x => Value(x.Parameters.ApplianceParameters, key, v => v / 60), x => key);
             }
             AddRow("Maximum kitchen sink uses per day", x => x.Parameters.MaxKitchenSinkUsesPerDay.DisplayFormattedNumber(), x => "MaxKitchenSinkUsesPerDay");
             AddRow("Clothes washer start times", x => Times(x.Parameters.ClothesWasherStartTimes, x.Parameters.NumberOfClothesWasherUses));
@@ -186,7 +263,112 @@ namespace Interface.Helpers.Report
 
             foreach (var cell in table.Rows.Last().Cells) cell.CellType = CellType.SectionEnd;
             Builder.BuildTable(table, TextType.NoSpaceAfter);
-            Builder.BuildNote(M3 | ACH | LPerMin_WaterUsed | L | LPerFlush | LPerLoad | NA);
+            Builder.BuildNote(M3 | ACH | LPerMin_WaterUsed | L | LPerFlush | LPerLoad | Min | NA);
+        }
+
+        /// <summary>
+        /// Each report's showers and tub baths, then each person's day as ResReportData lists it:
+        /// the locations the person moves through and the water uses in each. An activity,
+        /// location or use that differs from the default scenario is shown in bold red.
+        /// </summary>
+        private void BuildActivityTables()
+        {
+            Builder.BuildHeading("Activities", TextFontStyle.SecondaryHeading);
+
+            foreach (var report in AllReports)
+            {
+                var reportNumber = Array.IndexOf(AllReports, report) + 1;
+                var parameters = report.Parameters;
+                var activities = parameters.ActivityListParameters;
+                TextFontStyle Style(string key) => report.ParameterIsDefault.TryGetValue(key, out var isDefault) && !isDefault ? TextFontStyle.BoldRed : TextFontStyle.None;
+                ReportBuilderRow Row(params (string Text, TextFontStyle FontStyle)[] cells) => new() { Cells = [.. cells.Select(x => new ReportBuilderCell { Text = x.Text ?? string.Empty, FontStyle = x.FontStyle })] };
+                ReportBuilderTable Table(params string[] headers) => new()
+                {
+                    Columns = [.. headers.Select(x => new ReportBuilderColumn { Width = 90 / headers.Length })],
+                    NumberOfHeaderRows = 1,
+                    Rows = [new() { Cells = [.. headers.Select(x => new ReportBuilderCell { Text = x, FontStyle = TextFontStyle.Bold, CellType = CellType.Header })] }]
+                };
+                void Build(ReportBuilderTable table, string heading)
+                {
+                    if (table.Rows.Count == 1) return;
+                    foreach (var cell in table.Rows.Last().Cells) cell.CellType = CellType.SectionEnd;
+                    Builder.BuildHeading($"Report {reportNumber}. {heading}", TextFontStyle.Bold, TextType.LogoImage);
+                    Builder.BuildTable(table, TextType.NoSpaceAfter);
+                    Builder.BuildNote(Min);
+                }
+
+                var bathingTable = Table("Person", "Activity", "Location", "Start Time", "Duration (min)", "Time in Bathroom After (min)", "Helper");
+                for (int person = 1; person <= parameters.NoOfPersons; person++)
+                {
+                    for (int i = (int)ActivityListIndex.Shower; i <= (int)ActivityListIndex.BathInTub; i++)
+                    {
+                        if (!activities.HasActivity[i][person]) continue;
+                        var key = $"_{i}_{person}";
+                        var helper = activities.PersonHelpingWithBath[i][person];
+                        bathingTable.Rows.Add(Row(($"Person {person}", TextFontStyle.None),
+                            (Words(activities.ActivityType[i][person]), Style("ActivityType" + key)),
+                            (Place(activities.ActivityLocation[i][person]), Style("ActivityLocation" + key)),
+                            (Time(parameters.ActivityStartTime[i][person]), Style("ActivityStartTime" + key)),
+                            (parameters.ActivityDuration[i][person].DisplayFormattedNumber(), Style("ActivityDuration" + key)),
+                            (parameters.TimeInBathroomAfterActivity[i][person].DisplayFormattedNumber(), Style("TimeInBathroomAfterActivity" + key)),
+                            (helper > 0 ? $"Person {helper}" : "None", Style("PersonHelpingWithBath" + key))));
+                    }
+                }
+                Build(bathingTable, "Showers and tub baths of the household");
+
+                // ResReportData lists the shower and tub uses in ApplianceUses order: their start
+                // times by type, and their durations and bathroom stays together.
+                var bathingUses = new Dictionary<ApplianceTimes, string>();
+                int showers = 0, baths = 0;
+                foreach (var use in parameters.ApplianceUses.Where(x => x.ApplianceType is "SHOWER1" or "SHOWER2" or "BATHTUB1" or "BATHTUB2"))
+                {
+                    var start = use.ApplianceType.StartsWith("SHOWER") ? report.ShowerStartTimes[showers++] : report.BathTubStartTimes[baths++];
+                    var durationAndStay = report.ApplianceUsesShowerTubBath[showers + baths - 1];
+                    bathingUses[use] = $"{Place(use.ApplianceType)} at {Time(start)} for {durationAndStay.Item1.DisplayFormattedNumber()} min, then {durationAndStay.Item2} min in the bathroom";
+                }
+
+                var dayTable = Table("Person", "Start Time", "Location", "Activity", "Water Uses");
+                for (int person = 1; person <= parameters.NoOfPersons; person++)
+                {
+                    var day = parameters.ActivityListsForAllPeople[person];
+                    for (int i = 0; i < day.Count; i++)
+                    {
+                        var activity = day[i];
+                        var end = i < day.Count - 1 ? day[i + 1].StartTime : 1440;
+                        var uses = parameters.ApplianceUses.Where(x => x.PersonID == person && x.ApplianceStartTime >= activity.StartTime && x.ApplianceStartTime < end).ToList();
+                        var placeStyle = Style($"ActivityStartTimeAndLocation_{person}_{activity.StartTime}_{activity.CompartmentType}");
+                        dayTable.Rows.Add(Row((i == 0 ? $"Person {person}" : null, TextFontStyle.None), (Time(activity.StartTime), placeStyle), (Place(activity.CompartmentType), placeStyle), (Words(activity.ActivityType), TextFontStyle.None),
+                            (string.Join(Environment.NewLine, uses.Select(x => bathingUses.TryGetValue(x, out var text) ? text : $"{Place(x.ApplianceType)} at {Time(x.ApplianceStartTime)}")),
+                             uses.Any(x => Style($"ApplianceUse_{person}_{x.ApplianceStartTime}_{x.ApplianceType}") == TextFontStyle.BoldRed) ? TextFontStyle.BoldRed : TextFontStyle.None)));
+                    }
+                }
+                Build(dayTable, "Daily activities and water uses of each person");
+            }
+        }
+
+        private static string Time(int minutes) => Time(DateTime.Today.AddMinutes(minutes));
+
+        private static string Time(DateTime time) => string.Format(StandardTimeFormat, time).ToLower();
+
+        /// <summary>
+        /// "BATHROOM1" becomes "Bathroom #1"; an empty code, as for a second bathroom that the
+        /// house lacks, becomes "NA".
+        /// </summary>
+        private static string Place(string code)
+        {
+            if (string.IsNullOrEmpty(code)) return "NA";
+            var name = code.TrimEnd('1', '2');
+            return (PlaceNames.TryGetValue(name, out var text) ? text : code) + (name.Length < code.Length ? $" #{code.Substring(name.Length)}" : string.Empty);
+        }
+
+        /// <summary>
+        /// "AdditionalBathroomVisit" becomes "Additional bathroom visit".
+        /// </summary>
+        private static string Words(string activityType)
+        {
+            if (string.IsNullOrEmpty(activityType)) return activityType;
+            var words = Regex.Replace(activityType, "(?<=[a-z])(?=[A-Z])", " ");
+            return words.Substring(0, 1) + words.Substring(1).ToLower();
         }
 
         /// <summary>
