@@ -258,8 +258,10 @@ namespace Interface.Helpers.Report
                 AddRow(label, x => Value(x.Parameters.ApplianceParameters, key, v => v / 60), x => key);
             }
             AddRow("Maximum kitchen sink uses per day", x => x.Parameters.MaxKitchenSinkUsesPerDay.DisplayFormattedNumber(), x => "MaxKitchenSinkUsesPerDay");
-            AddRow("Clothes washer start times", x => Times(x.Parameters.ClothesWasherStartTimes, x.Parameters.NumberOfClothesWasherUses));
-            AddRow("Dishwasher start times", x => Times(x.Parameters.DishwasherStartTimes, x.Parameters.NumberOfDishwasherUses));
+            // A list of start times is marked by its first time that the default scenario lacks.
+            string ChangedStartTime(ResReportData x, string appliance, int count) => Enumerable.Range(0, count).Select(i => $"{appliance}_StartTime_{i}").FirstOrDefault(k => !x.ParameterIsDefault[k]) ?? string.Empty;
+            AddRow("Clothes washer start times", x => Times(x.Parameters.ClothesWasherStartTimes, x.Parameters.NumberOfClothesWasherUses), x => ChangedStartTime(x, "CLOTHESWASHER", x.Parameters.NumberOfClothesWasherUses));
+            AddRow("Dishwasher start times", x => Times(x.Parameters.DishwasherStartTimes, x.Parameters.NumberOfDishwasherUses), x => ChangedStartTime(x, "DISHWASHER", x.Parameters.NumberOfDishwasherUses));
 
             foreach (var cell in table.Rows.Last().Cells) cell.CellType = CellType.SectionEnd;
             Builder.BuildTable(table, TextType.NoSpaceAfter);
