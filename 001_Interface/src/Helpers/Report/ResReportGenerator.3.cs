@@ -333,11 +333,12 @@ namespace Interface.Helpers.Report
                 for (int person = 1; person <= parameters.NoOfPersons; person++)
                 {
                     var day = parameters.ActivityListsForAllPeople[person];
+                    var personUses = parameters.ApplianceUses.Where(x => x.PersonID == person).ToList();
                     for (int i = 0; i < day.Count; i++)
                     {
                         var activity = day[i];
                         var end = i < day.Count - 1 ? day[i + 1].StartTime : 1440;
-                        var uses = parameters.ApplianceUses.Where(x => x.PersonID == person && x.ApplianceStartTime >= activity.StartTime && x.ApplianceStartTime < end).ToList();
+                        var uses = personUses.Where(x => x.ApplianceStartTime >= activity.StartTime && x.ApplianceStartTime < end).ToList();
                         var placeStyle = Style($"ActivityStartTimeAndLocation_{person}_{activity.StartTime}_{activity.CompartmentType}");
                         dayTable.Rows.Add(Row((i == 0 ? $"Person {person}" : null, TextFontStyle.None), (Time(activity.StartTime), placeStyle), (Place(activity.CompartmentType), placeStyle), (Words(activity.ActivityType), TextFontStyle.None),
                             (string.Join(Environment.NewLine, uses.Select(x => bathingUses.TryGetValue(x, out var text) ? text : $"{Place(x.ApplianceType)} at {Time(x.ApplianceStartTime)}")),
