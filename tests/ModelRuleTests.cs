@@ -24,9 +24,7 @@ namespace Tests
             {
                 var settings = ServiceManager.Instance.SharedCustomSettingsService;
                 settings.SetResCustomSettingsForTestFunctions(21);
-                settings.SetCustomSetting("Contaminant.CasNumber", "67-66-3");
-                settings.SetCustomSetting("Contaminant.ConcentrationInWaterInUgL", 10.0);
-                settings.SetCustomSetting("Contaminant.ConcentrationInAirInUgL", 0.0);
+                ResidentialRun.SetChloroformInWater(10);
                 settings.SetCustomSetting("HouseInformation.CompartmentVolumes.Shower1", 3.0);
                 settings.SetCustomSetting("ResScenario.IsFanOn", true);
                 var service = new ResReportService();
@@ -179,9 +177,7 @@ namespace Tests
                 var settings = ServiceManager.Instance.SharedCustomSettingsService;
                 settings.SetCustomSetting("CsbScenario.ScenarioId", 1);
                 settings.SetCustomSetting("HouseholdScenarios.NumberOfPersons", 100);
-                settings.SetCustomSetting("Contaminant.CasNumber", "67-66-3");
-                settings.SetCustomSetting("Contaminant.ConcentrationInWaterInUgL", 10.0);
-                settings.SetCustomSetting("Contaminant.ConcentrationInAirInUgL", 0.0);
+                ResidentialRun.SetChloroformInWater(10);
                 settings.SetCustomSetting("Contaminant.ConcentrationInMainBuildingInUgL", 0.0);
                 new CsbReportService().SetModelParameters(settings, null, out var parameters, ReportType.Default, false);
 
