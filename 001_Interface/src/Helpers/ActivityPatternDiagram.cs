@@ -216,9 +216,9 @@ namespace Interface.Helpers
 				modelParameters.TimeBetweenAdditionalBathroomVisits = 1;
 				modelParameters.DurationOfRegularBathroomStay = 5;
 				modelParameters.DurationOfFinalBathroomStay = 15;
-				// Outside custom mode, each array holds a single completion time.
-				modelParameters.TimeWhenAllMorningShowersAndBathsAreComplete = new int[1];
-				modelParameters.TimeWhenAllEveningShowersAndBathsAreComplete = new int[1];
+				// Outside custom mode, each array also holds one completion time per bathroom.
+				modelParameters.TimeWhenAllMorningShowersAndBathsAreComplete = new int[modelParameters.NumberOfBathrooms];
+				modelParameters.TimeWhenAllEveningShowersAndBathsAreComplete = new int[modelParameters.NumberOfBathrooms];
 			}
 
 			string awayFromHomeStartHours;
@@ -500,10 +500,10 @@ namespace Interface.Helpers
 						int startTimeCurrentActivity = activity.StartTime;
 						
 						
-						// Part 1 skips slots that start after noon, and part 2 skips slots that
-						// end before noon. Slots that cross noon are kept and clipped to the
-						// visible half.
-						if (_part == 1 && startTimeCurrentActivity > (720) || (_part == 2 && endTimeCurrentActivity < (720)))
+						// Part 1 skips slots that start at or after noon, and part 2 skips slots
+						// that end at or before noon. Slots that cross noon are kept and clipped to
+						// the visible half.
+						if (_part == 1 && startTimeCurrentActivity >= (720) || (_part == 2 && endTimeCurrentActivity <= (720)))
 						{
 							continue;
 						}
