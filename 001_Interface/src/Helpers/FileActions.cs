@@ -69,17 +69,13 @@ namespace Interface.Helpers
         /// </summary>
         public static void CopyDatabase(string sourceFilename, string destinationFilename)
         {
-            // File.Copy without its overwrite flag throws when the destination exists, so an
-            // existing file is deleted first; this is what lets a save replace the user's earlier
-            // file.
-            if (File.Exists(destinationFilename))
-            {
-                File.Delete(destinationFilename);
-            }
+            // File.Copy with its overwrite flag replaces a file already at the destination; this
+            // is what lets a save replace the user's earlier file, which stays in place when the
+            // source cannot be read.
 
             // File.Copy keeps the source's attributes, so a read-only template or saved file would
             // give a read-only working copy that the database code could not update.
-            File.Copy(sourceFilename, destinationFilename);
+            File.Copy(sourceFilename, destinationFilename, true);
 
             // Check if the file has the ReadOnly flag by using GetAttributes.
             FileAttributes attributes = File.GetAttributes(destinationFilename);
@@ -1136,9 +1132,9 @@ namespace Interface.Helpers
                         var chemicals = exportService.GetChemicals().Where(x => !string.IsNullOrEmpty(x.CustomChemicalName) || !string.IsNullOrEmpty(x.CustomCASNumber) || x.CustomMolecularWeight != null || !string.IsNullOrEmpty(x.CustomChemicalType) || x.IsCustom).ToList();
                         var dermalCoefficients = exportService.GetDermalCoefficients().Where(x => !string.IsNullOrEmpty(x.CustomCASNumber) || x.CustomFA != null || x.CustomABSGI != null || x.CustomKp != null || x.IsCustom).ToList();
                         // Rows count as custom for fractional release by the custom CAS number,
-                        // the shower, bath sink, kitchen sink, bathtub, toilet and dish wash
-                        // values, or IsCustom.
-                        var fractionalReleases = exportService.GetFractionalReleases().Where(x => !string.IsNullOrEmpty(x.CustomCASNumber) || x.CustomFrShower != null || x.CustomFrBathsink != null || x.CustomFrKitchsink != null || x.CustomFrBathTub != null || x.CustomFrToilet != null || x.CustomFrDishWash != null || x.IsCustom).ToList();
+                        // the shower, bath sink, kitchen sink, bathtub, toilet, clothes wash and
+                        // dish wash values, or IsCustom.
+                        var fractionalReleases = exportService.GetFractionalReleases().Where(x => !string.IsNullOrEmpty(x.CustomCASNumber) || x.CustomFrShower != null || x.CustomFrBathsink != null || x.CustomFrKitchsink != null || x.CustomFrBathTub != null || x.CustomFrToilet != null || x.CustomFrClothWash != null || x.CustomFrDishWash != null || x.IsCustom).ToList();
                         var henrysLawConstants = exportService.GetHenrysLawConstants().Where(x => !string.IsNullOrEmpty(x.CustomCASNumber) || x.CustomHLC != null || x.IsCustom).ToList();
                         // All settings are read into memory, since the database they live in is
                         // deleted next.
@@ -1279,6 +1275,7 @@ namespace Interface.Helpers
                                 fractionalReleaseExisting.CustomFrKitchsink = fractionalReleaseOriginal.CustomFrKitchsink;
                                 fractionalReleaseExisting.CustomFrBathTub = fractionalReleaseOriginal.CustomFrBathTub;
                                 fractionalReleaseExisting.CustomFrToilet = fractionalReleaseOriginal.CustomFrToilet;
+                                fractionalReleaseExisting.CustomFrClothWash = fractionalReleaseOriginal.CustomFrClothWash;
                                 fractionalReleaseExisting.CustomFrDishWash = fractionalReleaseOriginal.CustomFrDishWash;
                                 fractionalReleaseExisting.IsCustom = fractionalReleaseOriginal.IsCustom;
                                 fractionalReleaseExisting.UpdatedDate = fractionalReleaseOriginal.UpdatedDate;
@@ -1353,7 +1350,13 @@ namespace Interface.Helpers
                 }
 
                 // don't forget to save any setting changes since we will be updating the version setting!
-                SaveDatabase(false);
+                // SaveDatabase shows its own error; the open fails only for an upgraded file, whose
+                // success message below would name a file that was never written.
+                if (!SaveDatabase(false) && versionComparer.Compare(version, ApplicationVersion.RawVersion) == -1)
+                {
+                    return new ModalDialogResult(false, "Unable to Open Scenario",
+                        $"The scenario could not be saved after opening.{Environment.NewLine}{Environment.NewLine}Selected scenario version: {version}{Environment.NewLine}Application version: {ApplicationVersion.RawVersion}");
+                }
 
                 // Success carries a message only when the opened file was older than the
                 // application; an up-to-date file returns success with null caption and message.
