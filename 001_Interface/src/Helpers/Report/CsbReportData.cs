@@ -110,7 +110,7 @@ namespace Interface.Helpers.Report
       ConcentrationInWater = null;
       ConcentrationInAir = null;
       ConcentrationInMainBuilding = null;
-      OtherBuildingType = CustomSettingsService.GetCustomSetting<string>("CsbUsageParameters.OtherBuildingType");
+      OtherBuildingType = CustomSettingsService.GetCustomSetting<string>("CsbUsageParameters.OtherBuildingType", OverrideSettings);
       Notes = CustomSettingsService.GetCustomSetting<string>("Notes", OverrideSettings);
 
       // The address is built only when a site name exists; otherwise SiteFullAddress stays null.
