@@ -2023,8 +2023,8 @@ namespace Interface.Helpers.Report
                         ]
             });
 
-            // The shower percentage here is the fraction times 100 printed with plain ToString,
-            // unlike the rounded form in the first table and in the scenario description.
+            // The shower percentage here is the fraction times 100 passed through
+            // DisplayFormattedNumber, as in the first table.
             if (IsShowerScenario)
             {
                 usageRows.Add(new ReportBuilderRow()
@@ -2039,7 +2039,7 @@ namespace Interface.Helpers.Report
                                 },
                                 new()
                                 {
-                                    Text = (Report.Parameters.PercentOfPeopleTakingShowers * 100).ToString() + "%",
+                                    Text = (Report.Parameters.PercentOfPeopleTakingShowers * 100).DisplayFormattedNumber() + "%",
                                     TextAlignment = TextAlignment.Left,
                                     FontStyle = !Report.ParameterIsDefault[nameof(Report.Parameters.PercentOfPeopleTakingShowers)] ? TextFontStyle.BoldRed : TextFontStyle.None,
                                     CellType = CellType.SectionEnd
