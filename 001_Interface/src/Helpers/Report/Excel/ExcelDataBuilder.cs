@@ -162,19 +162,30 @@ namespace Interface.Helpers.Report.Excel
 			{
 				// The loop counts columns from 1, so the cell is columnNumber + startColumn - 1
 				// and the array index is columnNumber - 1.
+				Marshal.ReleaseComObject(commentRange);
 				commentRange = worksheet.Cells[startRow, (columnNumber + startColumn - 1)];
-				commentRange.AddComment(commentsToWrite[columnNumber - 1]);
+				Microsoft.Office.Interop.Excel.Comment comment = commentRange.AddComment(commentsToWrite[columnNumber - 1]);
+				Microsoft.Office.Interop.Excel.Shape shape = comment.Shape;
+				Microsoft.Office.Interop.Excel.TextFrame textFrame = shape.TextFrame;
+				Microsoft.Office.Interop.Excel.Characters characters = textFrame.Characters();
+				Microsoft.Office.Interop.Excel.Font font = characters.Font;
 
-				commentRange.Comment.Shape.TextFrame.Characters().Font.Bold = false;
-				commentRange.Comment.Shape.TextFrame.AutoSize = true;
+				font.Bold = false;
+				textFrame.AutoSize = true;
 				// AutoSize first fits the note to its text; scaling the height by width / 200
 				// keeps roughly the same area once the width is fixed at 200. For example, 400
 				// wide by 15 high becomes 30 high.
-				commentRange.Comment.Shape.Height = commentRange.Comment.Shape.Height * commentRange.Comment.Shape.Width / 200;
+				shape.Height = shape.Height * shape.Width / 200;
 				// One extra line of font height is added as padding, so with an 11-point font the
 				// 30 becomes 41.
-				commentRange.Comment.Shape.Height += commentRange.Comment.Shape.TextFrame.Characters().Font.Size;
-				commentRange.Comment.Shape.Width = 200;
+				shape.Height += font.Size;
+				shape.Width = 200;
+
+				Marshal.ReleaseComObject(font);
+				Marshal.ReleaseComObject(characters);
+				Marshal.ReleaseComObject(textFrame);
+				Marshal.ReleaseComObject(shape);
+				Marshal.ReleaseComObject(comment);
 			}
 						
 			Marshal.ReleaseComObject(commentRange);
