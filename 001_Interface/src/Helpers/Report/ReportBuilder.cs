@@ -620,6 +620,7 @@ namespace Interface.Helpers.Report
 
             // Renders the in-memory chart straight to the PNG file without showing any window.
             chart.SaveImage(imagePath, ChartImageFormat.Png);
+            chart.Dispose();
 
             return imagePath;
         }
@@ -785,6 +786,7 @@ namespace Interface.Helpers.Report
             }
 
             chart.SaveImage(imagePath, ChartImageFormat.Png);
+            chart.Dispose();
 
             return imagePath;
         }
@@ -988,6 +990,7 @@ namespace Interface.Helpers.Report
             }
 
             chart.SaveImage(imagePath, ChartImageFormat.Png);
+            chart.Dispose();
 
             return imagePath;
         }
