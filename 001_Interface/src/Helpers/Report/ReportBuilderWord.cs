@@ -764,8 +764,6 @@ namespace Interface.Helpers.Report
                     Document.Range(start, end).Font.Italic = textAndFontStyle.Item2.HasFlag(TextFontStyle.Italic) ? 1 : 0;
                     Document.Range(start, end).Font.Underline = (WdUnderline)(textAndFontStyle.Item2.HasFlag(TextFontStyle.Underline) ? 1 : 0);
 
-                    start = end;
-
                     if ((textAndFontStyle.Item2.HasFlag(TextFontStyle.MainHeaderFirstLine) || textAndFontStyle.Item2.HasFlag(TextFontStyle.MainHeaderOtherLine)) || textAndFontStyle.Item2.IsHeading())
                     {
                         if (textAndFontStyle.Item2.HasFlag(TextFontStyle.MainHeaderFirstLine) || textAndFontStyle.Item2.HasFlag(TextFontStyle.MainHeaderOtherLine))
@@ -775,6 +773,8 @@ namespace Interface.Helpers.Report
 
                         Document.Range(start, end).Font.Color = ReportTitleColor.ToWdColor();
                     }
+
+                    start = end;
                 }
 
                 range.LineSpacingRule = WdLineSpacing.wdLineSpaceSingle;
