@@ -537,17 +537,16 @@ namespace Interface.Helpers.Report
         }
 
         /// <summary>
-        /// Starts the worker with the current slot as its argument, records it and moves on to the
-        /// next slot. The apartment state has to be set before Start, which is why it is applied
+        /// Records the worker with the current slot, starts it with that slot as its argument and
+        /// moves on to the next slot. The apartment state has to be set before Start, which is why it is applied
         /// here. Background threads do not keep the process alive if the app closes first.
         /// </summary>
         protected void AddThread(Thread thread, ApartmentState apartmentState = ApartmentState.MTA)
         {
             thread.IsBackground = true;
             thread.SetApartmentState(apartmentState);
+            lock (Threads) Threads.Add(new Tuple<Thread, int>(thread, BlockIndex));
             thread.Start(BlockIndex);
-
-            Threads.Add(new Tuple<Thread, int>(thread, BlockIndex));
             this.BlockIndex++;
         }
 
@@ -560,7 +559,10 @@ namespace Interface.Helpers.Report
         {
             Interlocked.Increment(ref FinishedThreads);
 
-            if (PercentCompleteChanged != null) PercentCompleteChanged((double)FinishedThreads / Threads.Count);
+            int started;
+            lock (Threads) started = Threads.Count;
+
+            if (PercentCompleteChanged != null) PercentCompleteChanged((double)FinishedThreads / started);
         }
 
         /// <summary>
@@ -716,18 +718,19 @@ namespace Interface.Helpers.Report
         {
             List<Inline> inlineList = new List<Inline>();
 
-            // ReadLine returns an empty first line that adds nothing while the list is still
-            // empty, so without this the leading newline would be lost.
-            if (text.StartsWith(Environment.NewLine)) inlineList.Add(new LineBreak());
+            // ReadLine returns an empty first line for a leading newline; the break before the
+            // next line then stands for that newline.
+            bool firstLine = true;
 
             using (StringReader reader = new StringReader(text))
             {
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
-                    // A LineBreak goes before every line once anything has been added, so a blank
-                    // line still adds its break.
-                    if (inlineList.Count > 0) inlineList.Add(new LineBreak());
+                    // A LineBreak goes before every line but the first, so a blank line still adds
+                    // its break.
+                    if (!firstLine) inlineList.Add(new LineBreak());
+                    firstLine = false;
 
                     // Starting at true makes the first toggle give a normal piece. Empty pieces
                     // are removed before counting, so a line opening with a tag still starts with
@@ -738,13 +741,14 @@ namespace Interface.Helpers.Report
                     {
                         alternate = !alternate;
 
-                        Inline inline = new Run
+                        Run run = new Run
                         {
                             FontFamily = new FontFamily(DefaultFontName),
                             FontSize = alternate ? fontSize * 0.75 : fontSize,
                             Text = item,
                             BaselineAlignment = alternate ? BaselineAlignment.Subscript : BaselineAlignment.Baseline,
                         };
+                        Inline inline = run;
 
                         // Each flag wraps the current inline, so Bold and Italic together give an
                         // Italic around a Bold; BoldRed and LightBlue add a bold wrapper with
@@ -754,11 +758,11 @@ namespace Interface.Helpers.Report
                         if (fontStyle.HasFlag(TextFontStyle.Underline)) inline = new Underline(inline);
                         if (fontStyle.HasFlag(TextFontStyle.BoldRed)) inline = new Bold(inline) { Foreground = new SolidColorBrush(Colors.Red) };
                         if (fontStyle.HasFlag(TextFontStyle.LightBlue)) inline = new Bold(inline) { Foreground = new SolidColorBrush(Colors.RoyalBlue) };
-                        // Heading flags set the size and ReportTitleColor on the outermost
-                        // wrapper.
-                        if (fontStyle.HasFlag(TextFontStyle.PrimaryHeading)) { inline.FontSize = PrimaryHeadingFontSize; inline.Foreground = ReportTitleColor.ToSolidColorBrush(); }
-                        if (fontStyle.HasFlag(TextFontStyle.SecondaryHeading)) { inline.FontSize = SecondaryHeadingFontSize; inline.Foreground = ReportTitleColor.ToSolidColorBrush(); }
-                        if (fontStyle.HasFlag(TextFontStyle.TertiaryHeading)) { inline.FontSize = TertiaryHeadingFontSize; inline.Foreground = ReportTitleColor.ToSolidColorBrush(); }
+                        // Heading flags set the size on the run and ReportTitleColor on the
+                        // outermost wrapper.
+                        if (fontStyle.HasFlag(TextFontStyle.PrimaryHeading)) { run.FontSize = PrimaryHeadingFontSize; inline.Foreground = ReportTitleColor.ToSolidColorBrush(); }
+                        if (fontStyle.HasFlag(TextFontStyle.SecondaryHeading)) { run.FontSize = SecondaryHeadingFontSize; inline.Foreground = ReportTitleColor.ToSolidColorBrush(); }
+                        if (fontStyle.HasFlag(TextFontStyle.TertiaryHeading)) { run.FontSize = TertiaryHeadingFontSize; inline.Foreground = ReportTitleColor.ToSolidColorBrush(); }
 
                         inlineList.Add(inline);
                     }
