@@ -46,7 +46,7 @@ namespace Interface.ViewModels
                 double airResidenceTime = 0;
                 // Blank or whitespace text, or text that double.TryParse rejects, yields no rate.
                 // For example, "30" gives 60 / 30 = 2 and "15" gives 4.
-                var validAirResidenceTime = !string.IsNullOrEmpty(AirResidenceTime?.Trim()) && double.TryParse(AirResidenceTime, out airResidenceTime);
+                var validAirResidenceTime = !string.IsNullOrEmpty(AirResidenceTime?.Trim()) && double.TryParse(AirResidenceTime, out airResidenceTime) && airResidenceTime > 0;
                 
                 if (validAirResidenceTime)
                 {
@@ -55,7 +55,7 @@ namespace Interface.ViewModels
                     return (60.0 / airResidenceTime).ToRoundedString(4);
                 }
 
-                // A null result leaves the rate display empty until the input parses.
+                // A null result leaves the rate display empty until the input parses to a number above 0.
                 return null;
             }
         }
