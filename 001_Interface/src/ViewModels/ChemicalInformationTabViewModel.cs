@@ -129,7 +129,7 @@ namespace Interface.ViewModels
 				       SelectedAirUnit != _airUnitList.Where(x => x.LlCode == UnitConversions.ConvertDisplayUnitsToDatabaseUnits("µg/m³")).FirstOrDefault() ||
 				       ConcentrationInMainBuilding != "0" ||
 				       SelectedMainBuildingUnit != _airUnitList.Where(x => x.LlCode == UnitConversions.ConvertDisplayUnitsToDatabaseUnits("µg/m³")).FirstOrDefault() ||
-				       AreUnitsMicrogramsPerCubicMeter ||
+				       !AreUnitsMicrogramsPerCubicMeter ||
 				       AreUnitsPartsPerBillion;
 			}
 		}
@@ -992,9 +992,9 @@ namespace Interface.ViewModels
 								                                   tempDefaultRoot.FrDishWash = (fractionalRelease?.CustomFrDishWash) ?? (chemicalIsDefault ? tempCustomRoot.FrDishWash : (fractionalRelease != null ? fractionalRelease.FrDishWash : 0));
 								                                   tempDefaultRoot.FrKitchsink = (fractionalRelease?.CustomFrKitchsink) ?? (chemicalIsDefault ? tempCustomRoot.FrKitchsink : (fractionalRelease != null ? fractionalRelease.FrKitchsink : 0));
 								                                   tempDefaultRoot.HenrysLawConstant = (henrysLawConstant?.CustomHLC) ?? (chemicalIsDefault ? tempCustomRoot.HenrysLawConstant : (henrysLawConstant != null ? henrysLawConstant.HLC : 1E+99));
-								                                   tempDefaultRoot.Kp = (dermalCoeffiecient?.CustomKp) ?? (dermalParamsAreDefault ? tempCustomRoot.Kp : dermalCoeffiecient.Kp.GetValueOrDefault());
-								                                   tempDefaultRoot.FA = (dermalCoeffiecient?.CustomFA) ?? (dermalParamsAreDefault ? tempCustomRoot.FA : dermalCoeffiecient.FA.GetValueOrDefault());
-								                                   tempDefaultRoot.ABSGI = (dermalCoeffiecient?.CustomABSGI) ?? (dermalParamsAreDefault ? tempCustomRoot.ABSGI : dermalCoeffiecient.ABSGI.GetValueOrDefault());
+								                                   tempDefaultRoot.Kp = (dermalCoeffiecient?.CustomKp) ?? (dermalParamsAreDefault ? tempCustomRoot.Kp : (dermalCoeffiecient != null ? dermalCoeffiecient.Kp.GetValueOrDefault() : 0));
+								                                   tempDefaultRoot.FA = (dermalCoeffiecient?.CustomFA) ?? (dermalParamsAreDefault ? tempCustomRoot.FA : (dermalCoeffiecient != null ? dermalCoeffiecient.FA.GetValueOrDefault() : 0));
+								                                   tempDefaultRoot.ABSGI = (dermalCoeffiecient?.CustomABSGI) ?? (dermalParamsAreDefault ? tempCustomRoot.ABSGI : (dermalCoeffiecient != null ? dermalCoeffiecient.ABSGI.GetValueOrDefault() : 0));
 
 
 							                                       //Populate ChemicalDialog
@@ -1285,8 +1285,9 @@ namespace Interface.ViewModels
 							                                         }
 						                                         }
 
-						                                         // Only after a clean first stage do the new default
-						                                         // reports become CurrentReports. The builder's
+						                                         // Once the first stage records no exception, even a
+						                                         // cancelled one, the new default reports become
+						                                         // CurrentReports. The builder's
 						                                         // progress callback reaches the progress dialog
 						                                         // through UIAction because generation runs on a
 						                                         // background task.
