@@ -43,7 +43,7 @@ namespace Interface.ViewModels
             // The mode arrives as an object and is cast to a string. A value other than the three
             // names below leaves the result null.
             var comboBoxValue = (string) selectedSearchMode;
-            var eSearchTerm = searchTerm.ToLower();
+            var eSearchTerm = searchTerm?.ToLower();
 
             //Perform search
             if (string.IsNullOrEmpty(searchTerm))
