@@ -468,11 +468,11 @@ namespace Interface.ViewModels
         {
             ValidationResultTypeAndMessage? validationResultTypeAndMessage = default(ValidationResultTypeAndMessage?);
 
-            // Only a null name triggers the warning, and only while "Other Building" is selected.
+            // Only a null or empty name triggers the warning, and only while "Other Building" is selected.
             if (propertyName == nameof(OtherBuildingType))
             {
                 // Make sure there's a building type.
-                if (IsBuildingTypeOther && OtherBuildingType == null)
+                if (IsBuildingTypeOther && string.IsNullOrEmpty(OtherBuildingType))
                 {
                     validationResultTypeAndMessage = new ValidationResultTypeAndMessage()
                     {
