@@ -465,7 +465,7 @@ namespace Interface.ViewModels
 
                     NotifyTabPropertiesChanged("ExhaustFan1FlowRate", "ExhaustFan2FlowRate");
 
-                    NotifyTabPropertiesChanged("ActivityEndTimesMorningHoursBathroom2", "ActivityEndTimesMorningMinutesBathroom2", "ActivityEndTimesMorningHoursBathroom2", "ActivityEndTimesMorningMinutesBathroom2");
+                    NotifyTabPropertiesChanged("ActivityEndTimesMorningHoursBathroom2", "ActivityEndTimesMorningMinutesBathroom2", "ActivityEndTimesEveningHoursBathroom2", "ActivityEndTimesEveningMinutesBathroom2");
 
                     NotifyTabPropertiesChanged("ResetApplianceParametersTab", "ResetActivityPatternTab");
                 }
