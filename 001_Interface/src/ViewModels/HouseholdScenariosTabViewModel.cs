@@ -573,6 +573,7 @@ namespace Interface.ViewModels
                             if (cancel)
                             {
                                 cancellationTokenSource.Cancel();
+                                Application.Current.Dispatcher.BeginInvoke(new Action(() => { Mouse.OverrideCursor = null; }));
                                 if(reportBuilder != null) Application.Current.Dispatcher.BeginInvoke(new Action(() => { reportBuilder.CleanUp(); }));
                             }
                         }, "Cancel", true);

@@ -354,6 +354,7 @@ namespace Interface.ViewModels
 						if (cancel)
 						{
 							tokenSource.Cancel();
+							Application.Current.Dispatcher.BeginInvoke((Action)(() => { Mouse.OverrideCursor = null; }));
 							if (reportBuilder != null)
 							{
 								// CleanUp is queued on the UI thread so it does not run on the
