@@ -170,11 +170,9 @@ namespace Interface.ViewModels
         /// </summary>
         public override bool IsTabComplete()
         {
-            // Second-bathroom fields are skipped only when NumberOfBathroomsWithShowers is exactly
-            // 1. When the count is 2 or unset (null), they must be filled, while
-            // ValidationErrorMessage checks them only when the count is 2. Example: a null count
-            // with an empty Bathroom2SinkFlowRate makes the tab incomplete, and
-            // ValidationErrorMessage returns null for that field.
+            // Second-bathroom fields are required only when NumberOfBathroomsWithShowers is exactly
+            // 2, matching ValidationErrorMessage and the second-bathroom defaults. Example: a null
+            // count with an empty Bathroom2SinkFlowRate does not make the tab incomplete.
             return !string.IsNullOrEmpty(KitchenSinkFlowRate)
                    && !string.IsNullOrEmpty(KitchenSinkDurationPerUse)
                    && !string.IsNullOrEmpty(UtilitySinkVolumeUserPerPerson)
@@ -183,17 +181,17 @@ namespace Interface.ViewModels
                    && !string.IsNullOrEmpty(ClothesWasherVolumePerCycle)
                    && !string.IsNullOrEmpty(ClothesWasherCycleDuration)
                    && !string.IsNullOrEmpty(Bathroom1SinkFlowRate)
-                   && (NumberOfBathroomsWithShowers == 1 || !string.IsNullOrEmpty(Bathroom2SinkFlowRate))
+                   && (!IsNumberOfBathroomsWithShowersTwo || !string.IsNullOrEmpty(Bathroom2SinkFlowRate))
                    && !string.IsNullOrEmpty(Bathroom1SinkDurationPerUse)
-                   && (NumberOfBathroomsWithShowers == 1 || !string.IsNullOrEmpty(Bathroom2SinkDurationPerUse))
+                   && (!IsNumberOfBathroomsWithShowersTwo || !string.IsNullOrEmpty(Bathroom2SinkDurationPerUse))
                    && !string.IsNullOrEmpty(Toilet1VolumePerFlush)
-                   && (NumberOfBathroomsWithShowers == 1 || !string.IsNullOrEmpty(Toilet2VolumePerFlush))
+                   && (!IsNumberOfBathroomsWithShowersTwo || !string.IsNullOrEmpty(Toilet2VolumePerFlush))
                    && !string.IsNullOrEmpty(ExhaustFan1FlowRate)
-                   && (NumberOfBathroomsWithShowers == 1 || !string.IsNullOrEmpty(ExhaustFan2FlowRate))
+                   && (!IsNumberOfBathroomsWithShowersTwo || !string.IsNullOrEmpty(ExhaustFan2FlowRate))
                    && !string.IsNullOrEmpty(Bathtub1Volume)
-                   && (NumberOfBathroomsWithShowers == 1 || !string.IsNullOrEmpty(Bathtub2Volume))
+                   && (!IsNumberOfBathroomsWithShowersTwo || !string.IsNullOrEmpty(Bathtub2Volume))
                    && !string.IsNullOrEmpty(Shower1FlowRate)
-                   && (NumberOfBathroomsWithShowers == 1 || !string.IsNullOrEmpty(Shower2FlowRate))
+                   && (!IsNumberOfBathroomsWithShowersTwo || !string.IsNullOrEmpty(Shower2FlowRate))
                    && !DoValidationMessagesExist();
 
         }
@@ -954,8 +952,8 @@ namespace Interface.ViewModels
         }
 
         /// <summary>
-        /// Toilet flush volume for bathroom 2, slot 1; IsTabComplete requires it unless the
-        /// bathroom count is exactly 1.
+        /// Toilet flush volume for bathroom 2, slot 1; IsTabComplete requires it only when the
+        /// bathroom count is exactly 2.
         /// </summary>
         public string Toilet2VolumePerFlush
         {
