@@ -240,14 +240,14 @@ namespace Business.Calculators
                                     activityListParameters.ActivityType[1][personID] = RESPolicyConstants.BATH_ACTIVITY;
                                     activityListParameters.ActivityLocation[1][personID] = bathtubType;
                                     // With two persons the helper is always person 1. Otherwise
-                                    // the last three IDs are helped by person 2 and any earlier
-                                    // bathers by person 1. Example: 6 persons means IDs 4 to 6 get
-                                    // helper 2.
+                                    // the last three IDs, other than person 2, are helped by
+                                    // person 2 and any other bathers by person 1. Example: 6
+                                    // persons means IDs 4 to 6 get helper 2.
                                     if (numberOfPersons == 2)
                                     {
                                         activityListParameters.PersonHelpingWithBath[1][personID] = 1;
                                     }
-                                    else if (personID > numberOfPersons - 3)
+                                    else if (personID > numberOfPersons - 3 && personID != 2)
                                     {
                                         activityListParameters.PersonHelpingWithBath[1][personID] = 2;
                                     }
