@@ -82,6 +82,16 @@ namespace Business.Calculators
             var cdfPercentiles = monteCarloParameters.CumulativeDensityFunctionPercentiles;
             double varValue = double.NegativeInfinity;
 
+            // Draws outside the range of the keys take the value at the nearest end of the table
+            if (cdfPercentiles.Count > 0 && randomNumber < cdfPercentiles.Keys[0])
+            {
+                varValue = cdfPercentiles.Values[0];
+            }
+            else if (cdfPercentiles.Count > 0 && randomNumber > cdfPercentiles.Keys[cdfPercentiles.Count - 1])
+            {
+                varValue = cdfPercentiles.Values[cdfPercentiles.Count - 1];
+            }
+
             // Handle case where the uniform random number matches the cumulative percent provided in the input dataset
             if (cdfPercentiles.ContainsKey(randomNumber))
             {
