@@ -341,10 +341,10 @@ namespace Business.Calculators
             for (int i = 0; i < parameters.TargetPersonActivityList.Count(); i++)
             {
                 Activity activity = parameters.TargetPersonActivityList[i], nextActivity;
-                // The last activity's duration is measured to the first activity's start.
+                // The last activity's duration is measured to midnight.
                 // Activities are assumed to be in start-time order.
                 if (i == parameters.TargetPersonActivityList.Count() - 1)
-                    nextActivity = parameters.TargetPersonActivityList[0];
+                    nextActivity = new Activity { StartTime = 24 * 60 };
                 else
                     nextActivity = parameters.TargetPersonActivityList[i + 1];
 
