@@ -97,9 +97,8 @@ namespace Business.Calculators
 
         public static double GetConcentrationInMicrogramPerLiter(string unit, double val, bool isAir, double? mwt)
         {
-            // Only ppm and ppb are checked here; an air ppt value without a molecular weight
-            // reaches mwt.Value, which throws InvalidOperationException.
-            if (isAir && (unit == "ppm" || unit == "ppb") && !mwt.HasValue)
+            // Air ppm, ppb and ppt values all need a molecular weight.
+            if (isAir && (unit == "ppm" || unit == "ppb" || unit == "ppt") && !mwt.HasValue)
                 throw new Exception("Missing molecular weight. Unable to convert specified unit to ug/L");
 
             // Normalizing "m3" to "m³" lets either spelling match the cubic-meter cases.
