@@ -69,9 +69,12 @@ namespace Business.ParameterAssignments
                         dermal = true;
                     }
 
-                    // If neither route has positive data, the value becomes "Dermal", not "None",
-                    // because inhalation is checked first.
-                    if (!inhalation)
+                    // If neither route has positive data, the value becomes "None".
+                    if (!inhalation && !dermal)
+                    {
+                        parameters.ExposureRoutesAvailable = "None";
+                    }
+                    else if (!inhalation)
                     {
                         parameters.ExposureRoutesAvailable = "Dermal";
                     }
