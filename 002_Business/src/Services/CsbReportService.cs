@@ -143,7 +143,7 @@ namespace Business.Services
 
             if (reportIsComparedToMeasuredData)
             {
-                if (customSettingsService.GetCustomSetting<bool>("CsbUsageParameters.IsClosedPartOfTheDay"))
+                if (customSettingsService.GetCustomSetting<bool>("CsbUsageParameters.IsClosedPartOfTheDay", overrideSettings))
                 {
                     parameters.FacilityIsOpenAllDay = false;
                     string openTimeHours = customSettingsService.GetCustomSetting<string>("CsbUsageParameters.OpenTime.Hours", overrideSettings);
