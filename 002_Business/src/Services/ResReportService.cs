@@ -274,8 +274,8 @@ namespace Business.Services
 
 				// Populate appliance schedule from file/web UI
 				parameters.NumberOfClothesWasherUses = 0;  // Init
-				// Up to five start times per washer are held, one slot for each settings index 0
-				// to 4, in minutes after midnight despite the "Hour" note.
+				// Up to five start times per washer are held, one slot for each counted use, in
+				// minutes after midnight despite the "Hour" note.
 				parameters.ClothesWasherStartTimes = new int[5];  // Hour
 				parameters.NumberOfDishwasherUses = 0;				// Init
 				parameters.DishwasherStartTimes = new int[5];    // Hour
@@ -308,7 +308,7 @@ namespace Business.Services
 								}
 							}
 							if (!repeated) {
-								parameters.ClothesWasherStartTimes[i] = time;
+								parameters.ClothesWasherStartTimes[parameters.NumberOfClothesWasherUses - 1] = time;
 							}
 						}
 
@@ -334,7 +334,7 @@ namespace Business.Services
 							}
 							if (!repeated)
 							{
-								parameters.DishwasherStartTimes[i] = time;
+								parameters.DishwasherStartTimes[parameters.NumberOfDishwasherUses - 1] = time;
 							}							
 						}
 					}
@@ -449,7 +449,7 @@ namespace Business.Services
 							if (parameters.ActivityListParameters.HasActivity[0][i] && parameters.ActivityListParameters.ActivityType[0][i] == "Shower" && parameters.ActivityListParameters.HasActivity[0][j] && parameters.ActivityListParameters.ActivityType[0][j] == "Shower") hasMorningActivity = false;
 							if (parameters.ActivityListParameters.HasActivity[1][i] && parameters.ActivityListParameters.ActivityType[1][i] == "Shower" && parameters.ActivityListParameters.HasActivity[1][j] && parameters.ActivityListParameters.ActivityType[1][j] == "Shower") hasMEveningActivity = false;
 						}
-						for (int j = 1; j < parameters.NoOfPersons; j++)
+						for (int j = 1; j <= parameters.NoOfPersons; j++)
 						{
 							// Another person's evening shower also clears person i's morning
 							// final-shower status, so the final duration goes to the last shower
