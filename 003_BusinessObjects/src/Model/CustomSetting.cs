@@ -315,9 +315,8 @@ namespace BusinessObjects.Model
             }
 
             /// <summary>
-            /// These keys belong to the shared-facility simulation. Several building-type constants
-            /// here hold the same key text, so reading or writing any of them reaches the same
-            /// stored row.
+            /// These keys belong to the shared-facility simulation. Each building-type constant
+            /// here holds its own key text, so each flag is saved in its own stored row.
             /// </summary>
             public static class CsbSimulation
             {
@@ -331,11 +330,11 @@ namespace BusinessObjects.Model
 
                 public const string IsDormOrBarracks = "CsbSimulation.IsDormOrBarracks";
 
-                public const string IsOffice = "CsbSimulation.IsCommercialGym";
+                public const string IsOffice = "CsbSimulation.IsOffice";
 
-                public const string IsSchool = "CsbSimulation.IsCommercialGym";
+                public const string IsSchool = "CsbSimulation.IsSchool";
 
-                public const string IsOther = "CsbSimulation.IsCommercialGym";
+                public const string IsOther = "CsbSimulation.IsOther";
 
                 /// <summary>
                 /// These run settings are stored as text, so they have to be parsed into numbers
