@@ -1029,7 +1029,7 @@ namespace Core
                 betweenHours,
                 betweenMinutes,
                 betweenAm,
-                !isMidnightNextDay) == true;
+                !isMidnightNextDay);
 
             // Here the between time is the "from" side and is read as a start, so a between time
             // of 12:00 AM counts as 0.
@@ -1040,7 +1040,7 @@ namespace Core
                 afterHours,
                 afterMinutes,
                 afterAm,
-                !isMidnightNextDay) == true;
+                !isMidnightNextDay);
 
             return isTimeAfterBeforeTime.HasValue && isTimeBeforeAfterTime.HasValue ? isTimeAfterBeforeTime.Value && isTimeBeforeAfterTime.Value : (bool?)null;
         }
