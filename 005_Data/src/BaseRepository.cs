@@ -63,8 +63,9 @@ namespace Data
 
         public virtual T GetById(object id)
         {
-            // SingleOrDefault throws when more than one row matches the id.
-            return Query.SingleOrDefault(e => e.Id.Equals(id));
+            // The inherited Id is not mapped, so a query on it cannot be translated; Find looks
+            // the row up by the entity's own key, whose values are ints.
+            return Dbset.Find(Convert.ToInt32(id));
         }
 
 
