@@ -65,6 +65,51 @@ namespace Tests
         }
 
         [Fact]
+        public void ScenarioShowersTakeTheFinalDurationOnlyForTheDaysLastShowerAndNoBatherHelpsThemself()
+        {
+            using (new WorkingDatabase())
+            {
+                var settings = ServiceManager.Instance.SharedCustomSettingsService;
+                ResidentialRun.SetChloroformInWater(10);
+                // Scenario 24: person 1 showers in the morning and person 2, the last, in the evening.
+                new ResReportService().SetModelParameters(settings, new Dictionary<string, string> { { "ResScenario.ScenarioId", "24" } }, out var parameters, ReportType.ScenarioOptions);
+
+                Assert.Equal(15, parameters.ActivityDuration[0][1]);
+                Assert.Equal(35, parameters.ActivityDuration[1][2]);
+            }
+
+            var activities = new ActivityListParameters();
+            var scenario = new ResScenario { NoOfPersons = 4, NumberOfMorningShowers = 1, ShowerBathTiming = RESPolicyConstants.MORNING_SHOWERS_EVENING_BATHS_WITH_HELPERS };
+            new ActivityListGenerator().AssignActivityDataFromScenario(activities, scenario, 1, RESPolicyConstants.SHOWER1);
+
+            Assert.All(Enumerable.Range(2, 3), x => Assert.NotEqual(x, activities.PersonHelpingWithBath[1][x]));
+        }
+
+        [Fact]
+        public void RepeatedAndMissingWasherStartTimesLeaveNoEmptySlotAmongTheUses()
+        {
+            using (new WorkingDatabase())
+            {
+                var settings = ServiceManager.Instance.SharedCustomSettingsService;
+                settings.SetResCustomSettingsForTestFunctions(21);
+                ResidentialRun.SetChloroformInWater(10);
+                // The clothes washer runs at 7 PM, again at 7 PM and at 9:30 PM; the dishwasher at
+                // 9 PM and, after an empty entry, at 10 PM.
+                foreach (var (name, index, hours, minutes) in new[] { ("ClothesWasher", 1, "7", "00"), ("ClothesWasher", 2, "9", "30"), ("Dishwasher", 2, "10", "00") })
+                {
+                    settings.SetCustomSetting($"ApplicanceParameters.{name}Schedule.Hours", hours, index);
+                    settings.SetCustomSetting($"ApplicanceParameters.{name}Schedule.Minutes", minutes, index);
+                    settings.SetCustomSetting($"ApplicanceParameters.{name}Schedule.Am", "False", index);
+                }
+
+                new ResReportService().SetModelParameters(settings, null, out var parameters, ReportType.Resident);
+
+                Assert.Equal(new[] { 1140, 1290 }, parameters.ClothesWasherStartTimes.Take(parameters.NumberOfClothesWasherUses));
+                Assert.Equal(new[] { 1260, 1320 }, parameters.DishwasherStartTimes.Take(parameters.NumberOfDishwasherUses));
+            }
+        }
+
+        [Fact]
         public void CommunalReportTypesReadTheirOwnInputs()
         {
             using (new WorkingDatabase())
@@ -217,6 +262,23 @@ namespace Tests
         public void VisitsConflictWhenTheirHalfOpenIntervalsOverlap(int proposedStart, int proposedEnd, int existingStart, int existingEnd, bool expected)
         {
             Assert.Equal(expected, new CsbActivityPatternGenerator().TestIfConflictInProposedTimes(proposedStart, proposedEnd, existingStart, existingEnd));
+        }
+
+        [Theory]
+        [InlineData(0, 0.05, 200)]
+        [InlineData(0.95, 1, 400)]
+        public void PercentileDrawsBeyondTheTableTakeTheValueAtItsNearestEnd(double minimum, double maximum, double expected)
+        {
+            var calculations = new MonteCarloCalculations();
+            var parameters = new MonteCarloParameters
+            {
+                DistributionName = "UniformDistribution",
+                DistributionParameters = new Dictionary<string, double> { { "Minimum", minimum }, { "Maximum", maximum } },
+                CumulativeDensityFunctionPercentiles = new SortedList<double, double> { { 10, 200 }, { 50, 300 }, { 90, 400 } }
+            };
+            calculations.GenerateUnivariateContinuousDistribution(parameters);
+
+            Assert.Equal(expected, calculations.SampleCumulativeDensityFunctionValue(parameters));
         }
 
         [Fact]
