@@ -129,7 +129,6 @@ namespace Interface.ViewModels
 				       SelectedAirUnit != _airUnitList.Where(x => x.LlCode == UnitConversions.ConvertDisplayUnitsToDatabaseUnits("µg/m³")).FirstOrDefault() ||
 				       ConcentrationInMainBuilding != "0" ||
 				       SelectedMainBuildingUnit != _airUnitList.Where(x => x.LlCode == UnitConversions.ConvertDisplayUnitsToDatabaseUnits("µg/m³")).FirstOrDefault() ||
-				       !AreUnitsMicrogramsPerCubicMeter ||
 				       AreUnitsPartsPerBillion;
 			}
 		}
