@@ -942,8 +942,12 @@ namespace Interface.Helpers
                 try
                 {
                     // Failure results returned by OpenAndUpgradeDatabaseIfNeeded come back
-                    // unchanged; the cleanup below runs only when an exception escapes that call.
-                    return OpenAndUpgradeDatabaseIfNeeded(dialog.FileName);
+                    // unchanged, after the same cleanup as an exception that escapes that call.
+                    result = OpenAndUpgradeDatabaseIfNeeded(dialog.FileName);
+                    if (result.Result)
+                    {
+                        return result;
+                    }
                 }
                 catch (Exception)
                 {
