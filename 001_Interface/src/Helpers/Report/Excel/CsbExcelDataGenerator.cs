@@ -10,6 +10,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Business.Calculators;
 using BusinessObjects;
 using Core;
 using Core.Utilities;
@@ -27,7 +28,7 @@ internal class CsbExcelDataGenerator
     public CsbReportData Data;
 
     /// <summary>
-    /// Chooses only which unit wording the inhalation headings and definitions show; the dermal
+    /// Chooses the unit of the inhalation values, headings and definitions; the dermal
     /// headings always use µg/kg/day.
     /// </summary>
     public Units Units;
@@ -216,8 +217,9 @@ internal class CsbExcelDataGenerator
             int row = 0;
             foreach (float value in parameters.MonteCarloInhalationConcentrations["AverageDailyExposureConcentration_UGM3_" + scenario])
             {
-                // Each float is widened to double before it is stored as a boxed cell value.
-                double outputValue = (double)value;
+                // Each float is widened to double before it is stored as a boxed cell value, and
+                // converted from µg/m³ to ppb when the units are English, as its heading says.
+                double outputValue = Units == Units.English ? UnitConversions.ConvertUGM3ToPpb(value, parameters.MolecularWeight) : (double)value;
 
                 inhConcArray[row, col] = outputValue;
                 row++;
