@@ -315,9 +315,9 @@ namespace Interface.ViewModels
 						}
 
 						Mouse.OverrideCursor = null;
-						// The dialog is closed here only when the count of opened files equals the
-						// number of current reports.
-						if (Equals(numberOfOpenedReports, GlobalSettings.CurrentReports.Length))
+						// The dialog is closed here after a failed export, or when the count of opened
+						// files equals the number of current reports; its Cancel button closes it itself.
+						if (exception != null || Equals(numberOfOpenedReports, GlobalSettings.CurrentReports.Length))
 						{
 							progressDialog.Close();
 						}
@@ -658,7 +658,9 @@ namespace Interface.ViewModels
 															{
 																_mainWindowViewModel.ModalDialogManager.CreateOkModalDialog("Scenario Exported for PHAST with Warnings", $"Your scenario and results have been exported to the chosen file. However, the chemical you have modeled was not available for analysis within PHAST version 2.0, though it may have been added to later versions of PHAST. As a result, this export file may not load in the current version of PHAST. To request that this chemical be added to PHAST, please contact the NORLABEX PHAST team at phastteam@agency.example.", null, "OK", false).Show(true);
 															}
-														});
+														})
+														// A failed zip or copy shows its error, since nothing waits on the task above.
+														.ContinueWith(x => _mainWindowViewModel.ModalDialogManager.CreateOkModalDialog("Unable to Export Scenario for PHAST", x.Exception.InnerException.Message, null, "OK", false).Show(true), TaskContinuationOptions.OnlyOnFaulted);
 													}
 													else
 													{
