@@ -68,6 +68,48 @@ namespace Tests
         }
 
         [Fact]
+        public void SettingsChangedWhileTheTimerFlushRunsAreAllWritten()
+        {
+            using (new WorkingDatabase())
+            {
+                var settings = ServiceManager.Instance.SharedCustomSettingsService;
+                var isDone = false;
+                Exception flushException = null;
+                // The timer's flush runs on a pool thread while the user goes on editing.
+                var timerFlush = new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        while (!isDone)
+                        {
+                            settings.FlushSettingsToDatabase();
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        flushException = e;
+                    }
+                });
+                timerFlush.Start();
+                for (var i = 0; i < 300; i++)
+                {
+                    settings.SetCustomSetting("Notes", i, i);
+                    if (i % 50 == 0)
+                    {
+                        settings.FlushSettingsToDatabase();
+                    }
+                }
+                isDone = true;
+                timerFlush.Join();
+                settings.FlushSettingsToDatabase();
+
+                Assert.Null(flushException);
+                var stored = new CustomSettingsService(false).GetAllReadOnly().Where(x => x.Name.StartsWith("Notes[")).Count();
+                Assert.Equal(300, stored);
+            }
+        }
+
+        [Fact]
         public void UniqueFilenamesStepPastTakenNames()
         {
             var directory = Files.GetTemporarySubdirectory();

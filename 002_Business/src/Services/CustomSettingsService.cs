@@ -4,6 +4,7 @@ using Business.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Timers;
 using Core;
 using Core.Interfaces;
@@ -80,7 +81,9 @@ namespace Business.Services
             FlushSettingsToDatabase();
         }
 
-        //** This method saves the in-memory data to the database.
+        //** This method saves the in-memory data to the database. It and SetCustomSetting hold the
+        //** service's lock, since the timer's flush runs on a pool thread while settings change.
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void FlushSettingsToDatabase()
         {
             // Stopping first makes one flush per burst of edits. The timer is started again only
@@ -287,6 +290,7 @@ namespace Business.Services
         /// An empty or null value removes the entry instead of storing an empty string. Storing a
         /// value equal to the current one changes nothing and does not restart the timer.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void SetCustomSetting(string name, string value, int? index)
         {
             name = CustomSetting.SettingName(name, index);
